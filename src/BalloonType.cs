@@ -1,0 +1,33 @@
+using UnityEngine;
+
+public enum BalloonType
+{
+    RED,
+    YELLOW,
+    GREEN,
+    CYAN,
+    BLUE,
+    MAGENTA,
+    BLACK,
+    JOKER,
+    PENALTY,
+    CUBE_RED,
+    CUBE_YELLOW,
+    CUBE_GREEN,
+    CUBE_CYAN,
+    CUBE_BLUE,
+    CUBE_MAGENTA,
+    CUBE_BLACK,
+    CUBE_JOKER,
+    CUBE_PENALTY,
+    TRIANGLE_RED,
+    TRIANGLE_YELLOW,
+    TRIANGLE_GREEN,
+    TRIANGLE_CYAN,
+    TRIANGLE_BLUE,
+    TRIANGLE_MAGENTA,
+    TRIANGLE_BLACK,
+    TRIANGLE_JOKER,
+    TRIANGLE_PENALTY,
+    MAXIMUM
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public enum GameState
+{
+    SPLASH = 0, FRONT_END = 1, MAIN_GAME = 2, PAUSED = 3, LEVEL_LOST = 4, LEVEL_WON = 5, CREDITS = 6, OPTIONS = 7, INSTRUCTIONS = 8, TUTORIAL = 9,
+    PROMPT_FOR_PURCHASE = 10, PURCHASE_FAILED = 11, PURCHASE_SUCCEEDED = 12, WAITING_FOR_MARKET = 13, PURCHASE_CANCELLED = 14, PAX_SELLUP = 15
+};
+
+public enum GameMode
+{
+    PUZZLE, TIMED, CONTINUOUS
+};
+
+public enum AwardAnimationState
+{
+    OFF, MOVING_IN, IN, MOVING_OFF
+};

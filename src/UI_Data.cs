@@ -1,0 +1,14 @@
+internal enum OPTION_KNOBS
+{
+    SOUND = 0, MUSIC = 1, HAPTIC = 2, RENDER = 3
+};
+
+public enum State
+{
+    OPENING, OPEN, CLOSING, CLOSED
+};
+
+public enum BUTTON_STYLES
+{
+    CREDITS = 0, INSTRUCTIONS = 1, MENU = 2, NEXT_LEVEL = 3, OPTIONS = 4, PLAY = 5, PLAY_TIMED = 6, QUIT = 7, RATE_GAME = 8, REPLAY = 9, TRY_AGAIN = 10, CONTINUE = 11, WEBSITE = 12, RESTART = 13
+};
