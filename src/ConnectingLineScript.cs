@@ -80,7 +80,7 @@ public class ConnectingLineScript : MonoBehaviour {
 		int realBalloonCount = 0;
 		for (int i=0;i<selectedCount;i++) {
 			int thisColor = selectedBalloons[i].GetComponent<balloonScript>().getBalloonColor();
-			if (thisColor != (int) colours.BLACK) {
+			if (thisColor != (int) BalloonType.BLACK) {
 				lineColor += lineColors[thisColor];
 				realBalloonCount++;
 			}

@@ -9,26 +9,6 @@ using System.Security.Cryptography;
 
 public class GameControllerScript: MonoBehaviour
 {
-	public enum GameState
-	{
-		FRONT_END,
-		MAIN_GAME,
-		PAUSED,
-		PAX_SELLUP,
-		PROMPT_FOR_PURCHASE,
-		LEVEL_WON,
-		LEVEL_LOST,
-		INSTRUCTIONS,
-		OPTIONS,
-		SPLASH,
-		TUTORIAL,
-		PURCHASE_SUCCEEDED,
-		PURCHASE_FAILED,
-		CREDITS,
-		WAITING_FOR_MARKET
-		
-	}
-
 	public float versionNumber;
 	public int finesseMultiplier;
 	public float finesseCountDown = 0;
@@ -391,6 +371,7 @@ public Rect levelNumber, setNumber, setForwardButton, setBackwardsButton, highSc
 
 	public bool PCHUD = true;
 	public string gameName = "JiggleBox";
+	public string highScoreAddress = "http://synemex.com/gamescores/highscores.php";
 	public float levelWonTimerLimit = 10f;
 
 	private float[] timeStepValues = { 0.03f, 0.02f, 0.01f, 0.01f };
@@ -503,6 +484,11 @@ public Rect levelNumber, setNumber, setForwardButton, setBackwardsButton, highSc
 		
 		string base64EncodedPublicKey = "YOUR_GOOGLE_PLAY_LICENSE_KEY";
 		
+		GoogleIAB.billingSupportedEvent += () => AndroidBillingSupported = true;
+		GoogleIAB.queryInventorySucceededEvent += inventorySuceededEvent;
+		GoogleIAB.queryInventoryFailedEvent += inventoryFailed;
+		GoogleIAB.purchaseSucceededEvent += AndroidItemPurchased;
+		GoogleIAB.purchaseFailedEvent += error => purchaseFailed();
 		GoogleIAB.init(base64EncodedPublicKey);
 	}
 	
@@ -542,11 +528,12 @@ public Rect levelNumber, setNumber, setForwardButton, setBackwardsButton, highSc
 		string nameParamStr = "name="+persistentData.playerName;
 		string levelSetParamStr = "maxLevel="+levelSetString;
 		
-		string api=  "http://synemex.com/gamescores/highscores.php";
+		string api=  highScoreAddress;
 		
 		string params1 = gameIdParamStr +"&"+scoreParamStr+"&"+nameParamStr+"&"+levelSetParamStr+"&"+md5string;
 		
 		string totalString = api+"?"+params1;
+		new WWW(totalString);
 	}
 
 
@@ -1559,8 +1546,9 @@ public Rect levelNumber, setNumber, setForwardButton, setBackwardsButton, highSc
 		
 		if (ballCount == 1)
 		{
-			failureBall = ballScripts[0].gameObject;
-			ballScripts[0].doLastBallEffect();
+			balloonScript lastBall = ballScripts.Find(b => b.isDead == false && (int)b.balloonType != 8);
+			failureBall = lastBall.gameObject;
+			lastBall.doLastBallEffect();
 			return true;
 		}
 		

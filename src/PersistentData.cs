@@ -259,7 +259,7 @@ public class PersistentData
             PlayerPrefs.PlayerPrefs.SetBool("levelSetComplete" + i, levelSetComplete[i]);
         }
 
-		PlayerPrefs.PlayerPrefs.Flush();
+		PlayerPrefs.PlayerPrefs.SetInt("highestSetAchieved", highestSetAchieved);
 
 		PlayerPrefs.PlayerPrefs.SetString ("playerName", playerName);
 
@@ -272,6 +272,8 @@ public class PersistentData
         PlayerPrefs.PlayerPrefs.SetInt("timesPromptedToPurchase", timesPromptedToPurchase);
 
 		PlayerPrefs.PlayerPrefs.SetFloat ("lastVersionNumber", lastVersionNumber);
+
+		PlayerPrefs.PlayerPrefs.Flush();
 	}
     public void loadData()
 	{

@@ -20,7 +20,7 @@ public class balloonScript : MonoBehaviour {
 	
 	
 	
-	public BalloonType balloonType = BalloonType.ALBERT;
+	public BalloonType balloonType = BalloonType.RED;
 	public BalloonType jokerType;
 	
 	public GameObject shadow;
@@ -125,6 +125,15 @@ public class balloonScript : MonoBehaviour {
 	
 	
 	public void setQuality(int quality){
+		if(quality == oldQualityLevel)
+			return;
+		oldQualityLevel = quality;
+		Texture mainTexture = renderer.material.mainTexture;
+		Texture bumpMap = renderer.material.GetTexture("_BumpMap");
+		renderer.material = new Material(quality < 2 ? ballooonSimpleMaterial : ballooonComplexMaterial);
+		renderer.material.mainTexture = mainTexture;
+		if(renderer.material.HasProperty("_BumpMap"))
+			renderer.material.SetTexture("_BumpMap", bumpMap);
 	}
 	
 	
@@ -169,7 +178,16 @@ public class balloonScript : MonoBehaviour {
 	}
 	
 	void setUpBonusGraphic(){
-
+		if(multiplierValue <= 0)
+			return;
+		scoreEffectScript = scoreEffectObject.GetComponent<ScoreEffectScript>();
+		CustomText bonusText = new CustomText();
+		bonusText.bonusSizeZ = bonusSizeZ;
+		bonusText.updateGraphic(scoreEffectScript.textureOriginalWidth, scoreEffectScript.numberPositionsStart, scoreEffectScript.numberPositionsEnd,
+		                        scoreEffectScript.textureOriginalHeight, multiplierValue, new Rect(transform.position.x, transform.position.z, 0, 0.8f),
+		                        multiplierMaterial, transform.position.y);
+		multiplierMesh = bonusText.multiplierMesh;
+		setUpBonusBackGraphic();
 	}
 	
 	public bool isJoker(){
@@ -237,6 +255,7 @@ public class balloonScript : MonoBehaviour {
 			bonusSpinSpeed -= Time.deltaTime*100;
 			if(bonusSpinSpeed <= 0)
 				bonusSpinSpeed = 0;
+			scaleBackMesh();
 			
 			//draw shadow mesh
 			Graphics.DrawMesh(multiplierMesh,transform.position + multiplierShadowOffset,rotationQuaternion,multiplierShadowMaterial,0);

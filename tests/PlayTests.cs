@@ -1,0 +1,109 @@
+using System.Linq;
+using System.Text.RegularExpressions;
+using UnityEngine;
+using Xunit;
+
+public class PlayTests
+{
+	static int Count(string text, string line) { return Regex.Matches(text, Regex.Escape(line)).Count; }
+
+	[Fact]
+	public void ALineOfOneColourBurstsAndScores()
+	{
+		Harness h = new Harness();
+		h.Play();
+		balloonScript[] reds = h.Balloons(BalloonType.RED);
+		balloonScript yellow = h.Balloons(BalloonType.YELLOW)[0];
+		Vector2 a = h.Place(reds[0]), b = h.Place(reds[1]), y = h.Place(yellow);
+		Engine.Press(a.x, a.y);
+		for (int i = 1; i <= 10; i++) Engine.Move(a.x + (b.x - a.x) * i / 10, a.y);
+		for (int i = 1; i <= 10; i++) Engine.Move(b.x + (y.x - b.x) * i / 10, b.y + (y.y - b.y) * i / 10);
+		attemptBalloonBurst burst = h.game.GetComponent<attemptBalloonBurst>();
+		Assert.Equal(2, burst.selectedBalloons.Count);
+		Assert.Contains("object Connecting Line", h.Screen());
+		Engine.Move(b.x, b.y);
+		Engine.Move(h.Place(reds[2]).x, b.y);
+		Engine.Release();
+		Assert.Equal(15, h.data.score);
+		Assert.Equal(2, h.game.ballScripts.Count);
+		Assert.True(reds.All(r => r.destroyed));
+		Engine.Frame();
+		Assert.Contains("(8 vertices)", h.Screen().Split('\n').Single(l => l.Contains("Score Effect numberMaterial")));
+		Engine.Frames(60);
+		Assert.Equal(3, Count(h.Said, "sound ballRemove"));
+		Assert.True(reds.All(r => r == null));
+	}
+
+	[Fact]
+	public void LinesInQuickSuccessionRaiseTheFinesseMultiplier()
+	{
+		Harness h = new Harness();
+		h.Play();
+		h.Line(h.Balloons(BalloonType.RED));
+		h.Line(h.Balloons(BalloonType.YELLOW));
+		Assert.Equal(10, h.game.finesseMultiplier);
+		Assert.Equal(15 + 10 * 10, h.data.score);
+		Engine.Frame();
+		Assert.Contains("(12 vertices)", h.Screen().Split('\n').Single(l => l.Contains("Finesse Effect numberMaterial")));
+	}
+
+	[Fact]
+	public void AnAwardLineEarnsItsBonusAndAllAwardsShowTheTrophy()
+	{
+		Harness h = new Harness(Harness.Saved("currentLevelSet=1", "highestSetAchieved=1"));
+		h.Play();
+		int index;
+		Assert.Equal("CC", h.game.getBestAwardLine(out index));
+		h.Line(h.Balloons(BalloonType.RED));
+		Assert.Equal(2 * 10 + 100, h.data.score);
+		Assert.Equal("BC", h.game.getBestAwardLine(out index));
+		Engine.Frames(150);
+		Assert.Contains("texture cubeAward0", h.Screen());
+		h.Line(h.Balloons(BalloonType.GREEN));
+		Assert.True(h.data.getAllAwardsInSetGot(1));
+		Assert.Equal(0, h.data.getHighestAwardIndex(1));
+		Engine.Frames(30);
+		h.Tap("miniMenuMenuStyle");
+		Assert.NotNull(h.Item("trophy2"));
+	}
+
+	[Fact]
+	public void JokersShowTheirNumberOverASpinningPlateAndMultiplyTheLine()
+	{
+		Harness h = new Harness(Harness.Saved("highestLevelsInSetReached0=2"));
+		h.Play();
+		Assert.Equal(2, h.data.level);
+		balloonScript[] jokers = h.Balloons(BalloonType.JOKER);
+		Assert.Equal(1, jokers[0].multiplierValue);
+		Engine.Frame();
+		string screen = h.Screen();
+		Assert.Equal(2, Count(screen, "material multiplierBack"));
+		Assert.Equal(2, Count(screen, "material multiplier\n"));
+		Assert.Equal(2, Count(screen, "material multiplierShadow"));
+		balloonScript[] reds = h.Balloons(BalloonType.RED);
+		h.Line(reds[0], jokers[0], jokers[1], reds[1]);
+		Assert.Equal((5 + 0 + 0 + 5) * 2, h.data.score);
+	}
+
+	[Fact]
+	public void ALevelIsWonWhenOnlyPenaltyBalloonsAreLeft()
+	{
+		Harness h = new Harness();
+		h.Play();
+		h.WinLevel();
+		Assert.Equal(GameState.LEVEL_WON, h.game.gameState);
+		Assert.Contains("object Level Complete Banner", h.Screen());
+		Assert.Contains("highestLevelsInSetReached0=1", System.IO.File.ReadAllText(System.IO.Path.Combine(h.folder, "prefs.txt")));
+		h.Tap("miniMenuNextStyle");
+		Assert.Equal(GameState.MAIN_GAME, h.game.gameState);
+		Assert.Equal(1, h.data.level);
+		Assert.Equal(8, h.game.ballScripts.Count);
+		h.WinLevel();
+		Assert.Equal(GameState.LEVEL_WON, h.game.gameState);
+		h.Tap("miniMenuMenuStyle");
+		Assert.Equal(GameState.FRONT_END, h.game.gameState);
+		h.Tap("CONTINUE");
+		Assert.Equal(2, h.data.level);
+		Assert.Equal(GameState.MAIN_GAME, h.game.gameState);
+	}
+}
