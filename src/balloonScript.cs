@@ -132,8 +132,7 @@ public class balloonScript : MonoBehaviour {
 		Texture bumpMap = renderer.material.GetTexture("_BumpMap");
 		renderer.material = new Material(quality < 2 ? ballooonSimpleMaterial : ballooonComplexMaterial);
 		renderer.material.mainTexture = mainTexture;
-		if(renderer.material.HasProperty("_BumpMap"))
-			renderer.material.SetTexture("_BumpMap", bumpMap);
+		renderer.material.SetTexture("_BumpMap", bumpMap);
 	}
 	
 	

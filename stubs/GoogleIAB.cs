@@ -1,5 +1,5 @@
-// Stand-in for the Google Play in-app billing plug-in. It answers as the store would, a frame later,
-// through its events, and it answers unpaid: billing is supported, the inventory holds no purchase
+// Stand-in for the Google Play in-app billing plug-in. It answers as the store would, a frame later
+// (a purchase after its dialog, a second later), through its events, and it answers unpaid: billing is supported, the inventory holds no purchase
 // and a purchase fails. Nothing here makes a purchase.
 using System;
 using System.Collections.Generic;
@@ -49,6 +49,6 @@ public static class GoogleIAB
 	public static void purchaseProduct(string productId, string developerPayload)
 	{
 		Engine.Say("store purchase " + productId + ": failed");
-		Engine.Post(() => { if (purchaseFailedEvent != null) purchaseFailedEvent("purchase of " + productId + " failed"); });
+		Engine.Post(() => { if (purchaseFailedEvent != null) purchaseFailedEvent("purchase of " + productId + " failed"); }, 1);
 	}
 }

@@ -6,6 +6,12 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
+// Every test ends with no error logged by the scripts, as the engine would log an exception.
+public class SceneTest : System.IDisposable
+{
+	public void Dispose() { Assert.Empty(Engine.errors); }
+}
+
 // Runs the main scene as the host does, on a fresh save folder unless one is given.
 class Harness
 {
@@ -87,6 +93,21 @@ class Harness
 	{
 		foreach (var row in game.ballScripts.Where(b => !b.isWhiteBall()).GroupBy(b => (int)Place(b).y).ToList())
 			Line(row.OrderBy(b => Place(b).x).ToArray());
+		Engine.Frames(30);
+	}
+
+	// Wins each level left in the set, then skips the set's banner.
+	public void CompleteSet()
+	{
+		int levels = game.balloonSpawnerScript.getNumberLevelsInSet();
+		for (int level = data.level; level < levels; level++)
+		{
+			WinLevel();
+			if (level == levels - 1) break;
+			Tap("miniMenuNextStyle", 10);
+			if (game.gameState == GameState.TUTORIAL) Tap("skipButtonStyle", 10);
+		}
+		Engine.Tap(240, 400);
 		Engine.Frames(30);
 	}
 

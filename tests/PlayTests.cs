@@ -3,7 +3,7 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-public class PlayTests
+public class PlayTests : SceneTest
 {
 	static int Count(string text, string line) { return Regex.Matches(text, Regex.Escape(line)).Count; }
 
@@ -105,5 +105,120 @@ public class PlayTests
 		h.Tap("CONTINUE");
 		Assert.Equal(2, h.data.level);
 		Assert.Equal(GameState.MAIN_GAME, h.game.gameState);
+	}
+
+	[Fact]
+	public void ALevelIsLostWithOneBalloonOfAColourLeftWhichThePulsingLightMarks()
+	{
+		Harness h = new Harness();
+		h.Play();
+		balloonScript[] reds = h.Balloons(BalloonType.RED);
+		h.Line(reds[0], reds[1]);
+		Engine.Frames(10);
+		Assert.True(h.game.levelLost);
+		Assert.Contains("object Game Over Banner", h.Screen());
+		Vector3 light = h.game.selectedLight.transform.position;
+		Assert.Equal(reds[2].transform.position.x, light.x);
+		Assert.Equal(reds[2].transform.position.z, light.z);
+		float intensity = h.game.selectedLight.intensity;
+		Engine.Frames(3);
+		Assert.NotEqual(intensity, h.game.selectedLight.intensity);
+		Engine.Frames(30);
+		Assert.Equal(GameState.LEVEL_LOST, h.game.gameState);
+		Assert.Equal(5, h.data.score);
+		Assert.False(h.game.GetComponent<attemptBalloonBurst>().selectedBalloons.Any());
+		h.Tap("miniMenuRestartStyle");
+		Assert.False(h.game.levelLost);
+		Assert.Equal(5, h.game.ballScripts.Count);
+	}
+
+	[Fact]
+	public void TheLastColouredBalloonIsMarkedNotAPenaltyBalloon()
+	{
+		Harness h = new Harness(Harness.Saved("highestLevelsInSetReached0=1"));
+		h.Play();
+		Assert.True(h.game.ballScripts[0].isWhiteBall());
+		h.Line(h.Balloons(BalloonType.GREEN));
+		balloonScript[] blues = h.Balloons(BalloonType.BLUE);
+		h.Line(blues[0], blues[1]);
+		Engine.Frames(5);
+		Assert.True(h.game.levelLost);
+		Assert.Equal(blues[2].transform.position.x, h.game.selectedLight.transform.position.x);
+		Assert.Equal(blues[2].transform.position.z, h.game.selectedLight.transform.position.z);
+		Assert.Contains("log dolastballeffect", h.Said);
+	}
+
+	[Fact]
+	public void SpaceJigglesTheBalloonsWhichHitEachOtherWithSoundAndVibration()
+	{
+		Harness h = new Harness();
+		h.Play();
+		Vector3[] before = h.game.ballScripts.Select(b => b.transform.position).ToArray();
+		Engine.Key("space");
+		Engine.Frames(2);
+		Vector3[] after = h.game.ballScripts.Select(b => b.transform.position).ToArray();
+		Assert.NotEqual(before, after);
+		Assert.Equal(before.OrderBy(p => p.x * 100 + p.z), after.OrderBy(p => p.x * 100 + p.z));
+		Assert.Contains("vibrate 20 ms", h.Said);
+		Assert.Contains("sound ballHit", h.Said);
+	}
+
+	[Fact]
+	public void TiltTurnsTheWhiteBallLightWhichFlashesFasterAsPenaltyBalloonsClose()
+	{
+		Harness h = new Harness(Harness.Saved("highestLevelsInSetReached0=1"));
+		h.Play();
+		whiteBallLightScript light = h.game.whiteBallLight.GetComponent<whiteBallLightScript>();
+		Engine.Tilt(new Vector3(0, -1, 0));
+		Engine.Frames(3);
+		Assert.Equal(1f, h.game.whiteBallLight.transform.forward.x, 3);
+		Assert.Equal(0f, light.flashSpeed);
+		for (int i = 0; i < 20 && light.flashSpeed == 0; i++) { Engine.Key("space"); Engine.Frame(); }
+		float nearest = h.game.whiteBalloons.SelectMany(a => h.game.whiteBalloons.Where(b => b != a), (a, b) => Vector3.Distance(a.transform.position, b.transform.position)).Min();
+		Assert.Equal((2 - nearest) / 2 * 20, light.flashSpeed, 3);
+	}
+
+	[Fact]
+	public void TheQualityRowSwitchesTheBalloonsMaterialAndKeepsTheirTextures()
+	{
+		Harness h = new Harness();
+		h.Play();
+		Renderer red = h.Balloons(BalloonType.RED)[0].renderer;
+		Assert.Equal("Diffuse", red.sharedMaterial.shader.name);
+		Assert.Equal("ball0", red.sharedMaterial.mainTexture.name);
+		Assert.DoesNotContain("object Shadow", h.Screen());
+		Vector2 pause = Engine.ScreenPlace(Camera.main, h.game.pauseButton.transform.position);
+		Engine.Tap(pause.x, pause.y);
+		Engine.Frames(30);
+		h.Tap("miniOptionsButtonStyle");
+		h.TapItem(h.Option(3, 3));
+		h.Tap("PLAY");
+		h.Tap("miniMenuPlayStyle");
+		Assert.Equal("Bumped Diffuse", red.sharedMaterial.shader.name);
+		Assert.Equal("ball0", red.sharedMaterial.mainTexture.name);
+		Assert.Equal("ballNormal0", red.sharedMaterial.GetTexture("_BumpMap").name);
+		Assert.Contains("object Shadow", h.Screen());
+	}
+
+	[Fact]
+	public void LevelsStartedWonLostAndQuitAreLogged()
+	{
+		Harness h = new Harness();
+		h.Play();
+		Assert.Contains("analytics LevelStarted Level=0 Mode=PUZZLE", h.Said);
+		h.WinLevel();
+		Assert.Contains("analytics LevelWon Number=0 Score=115", h.Said);
+		h.Tap("miniMenuNextStyle");
+		balloonScript[] blues = h.Balloons(BalloonType.BLUE);
+		h.Line(blues[0], blues[1]);
+		Engine.Frame();
+		Assert.Contains("analytics LevelLost Number=1 Score=125", h.Said);
+		Engine.Frames(30);
+		h.Tap("miniMenuRestartStyle");
+		Vector2 pause = Engine.ScreenPlace(Camera.main, h.game.pauseButton.transform.position);
+		Engine.Tap(pause.x, pause.y);
+		Engine.Frames(30);
+		h.Tap("miniMenuMenuStyle");
+		Assert.Contains("analytics LevelQuit Number=1 Score=62", h.Said);
 	}
 }

@@ -13,7 +13,7 @@ namespace UnityEngine
 	public static class Engine
 	{
 		internal static List<GameObject> objects = new List<GameObject>();
-		static List<Action> posted = new List<Action>();
+		static List<KeyValuePair<Action, float>> posted = new List<KeyValuePair<Action, float>>();
 		static List<KeyValuePair<Object, float>> destroys = new List<KeyValuePair<Object, float>>();
 		static Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
 		static bool loading;
@@ -55,9 +55,8 @@ namespace UnityEngine
 		public static void Frame()
 		{
 			frameCount++;
-			List<Action> answers = new List<Action>(posted);
-			posted.Clear();
-			foreach (Action a in answers) Guard(a);
+			foreach (KeyValuePair<Action, float> answer in posted.ToArray())
+				if (answer.Value <= Time.realtimeSinceStartup) { posted.Remove(answer); Guard(answer.Key); }
 			Input.NextFrame();
 			Time.Advance(frameTime);
 			meshDraws.Clear();
@@ -110,7 +109,8 @@ namespace UnityEngine
 			CallAll("OnApplicationQuit");
 		}
 
-		internal static void Post(Action answer) { posted.Add(answer); }
+		// An answer of a plug-in, delivered at the start of a frame once the delay has passed.
+		internal static void Post(Action answer, float delay = 0) { posted.Add(new KeyValuePair<Action, float>(answer, Time.realtimeSinceStartup + delay)); }
 
 		internal static void Register(GameObject go)
 		{
