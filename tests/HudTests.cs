@@ -20,9 +20,16 @@ public class HudTests : SceneTest
 		Assert.Contains("object Top Blank", screen);
 		Assert.DoesNotContain("Roller", screen);
 		Assert.DoesNotContain("object Pause Button", screen);
-		h.Line(h.Balloons(BalloonType.RED));
+		balloonScript[] yellows = h.Balloons(BalloonType.YELLOW);
+		Vector2 a = h.Place(yellows[0]), b = h.Place(yellows[1]);
+		Engine.Press(a.x, a.y);
+		Assert.Equal(new[] { "ballAward1", "ballAward0" }, Engine.guiItems.Where(i => i.image.StartsWith("ballAward")).Select(i => i.image));
+		for (int i = 1; i <= 10; i++) Engine.Move(a.x + (b.x - a.x) * i / 10, a.y);
+		Assert.Equal(2, Engine.guiItems.Count(i => i.image == "ballAward1"));
+		Engine.Release();
 		Engine.Frame();
-		Assert.NotNull(h.Item("Score: 15"));
+		Assert.NotNull(h.Item("Score: 10"));
+		Assert.Equal(3, Engine.guiItems.Count(i => i.image == "ballAward0"));
 		h.Tap("PAUSE");
 		Assert.Equal(GameState.PAUSED, h.game.gameState);
 	}

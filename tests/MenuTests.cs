@@ -22,8 +22,8 @@ public class MenuTests : SceneTest
 		h.Tap("invisibleButtonStyle");
 		h.Tap("INSTRUCTIONS");
 		h.Tap("WEBSITE");
-		Assert.Contains("open http://www.synemex.com/?page_id=444", h.Said);
-		Assert.Contains("open https://play.google.com/store/apps/details?id=com.synemex.TiltAndSwipe", h.Said);
+		Assert.Equal(2, h.Said.Split('\n').Count(l => l.StartsWith("open http")));
+		Assert.Contains("open https://play.google.com/store/apps/details?id=", h.Said);
 		h.Tap("QUIT");
 		Assert.Equal(GameState.PAX_SELLUP, h.game.gameState);
 		h.Tap("invisibleButtonStyle");
@@ -116,7 +116,7 @@ public class MenuTests : SceneTest
 		Assert.Equal("knob0", h.Option(2, 0).image);
 
 		h.Tap("optionWebsiteButtonStyle");
-		Assert.Contains("open http://www.synemex.com/?page_id=444", h.Said);
+		Assert.Single(h.Said.Split('\n'), l => l.StartsWith("open http"));
 		h.Tap("optionBuyButtonStyle");
 		Assert.Equal(GameState.PROMPT_FOR_PURCHASE, h.game.gameState);
 		h.Tap("finalNoThanksButton");

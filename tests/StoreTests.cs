@@ -63,6 +63,17 @@ public class StoreTests : SceneTest
 	}
 
 	[Fact]
+	public void CompletingTheLastFreeSetLeadsUnpaidToTheSellUp()
+	{
+		Harness h = new Harness(Harness.Saved("currentLevelSet=2", "highestSetAchieved=2"));
+		h.Play();
+		h.CompleteSet();
+		Assert.True(h.data.setComplete(2));
+		Assert.Equal(2, h.data.currentLevelSet);
+		Assert.Equal(GameState.PAX_SELLUP, h.game.gameState);
+	}
+
+	[Fact]
 	public void ANewSetHighScoreReachesTheHighScoreServer()
 	{
 		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
@@ -78,7 +89,7 @@ public class StoreTests : SceneTest
 			Assert.Equal(2, h.data.currentLevelSet);
 			Assert.Equal(GameState.FRONT_END, h.game.gameState);
 			for (int i = 0; i < 100 && server.scores.Count == 0; i++) Thread.Sleep(100);
-			Assert.Equal("JiggleBox\t" + h.data.getLeveSetHighScore(1) + "\t" + h.data.playerName + "\tLevel set 2", server.scores.Single());
+			Assert.Equal(h.game.gameName + "\t" + h.data.getLeveSetHighScore(1) + "\t" + h.data.playerName + "\tLevel set 2", server.scores.Single());
 		}
 	}
 }
