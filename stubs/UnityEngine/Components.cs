@@ -73,9 +73,8 @@ namespace UnityEngine
 		public Vector3[] vertices = new Vector3[0];
 		public int[] triangles = new int[0];
 		public Vector2[] uv = new Vector2[0];
-		public Vector3[] normals = new Vector3[0];
 		public void RecalculateBounds() { }
-		public void RecalculateNormals() { normals = new Vector3[vertices.Length]; }
+		public void RecalculateNormals() { }
 	}
 
 	public class AudioClip : Object

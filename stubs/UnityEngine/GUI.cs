@@ -12,7 +12,6 @@ namespace UnityEngine
 	public class GUIStyleState
 	{
 		public Color textColor = Color.black;
-		public Texture2D background;
 	}
 
 	[System.Serializable]
@@ -20,7 +19,6 @@ namespace UnityEngine
 	{
 		public string name = "";
 		public Font font;
-		public int fontSize;
 		public GUIStyleState normal = new GUIStyleState();
 	}
 

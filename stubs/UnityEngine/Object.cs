@@ -1,9 +1,7 @@
 // Stand-in for the Unity engine's object model: Object, GameObject, Component, Behaviour,
 // MonoBehaviour and Transform, written from the public documentation and the game's callers.
 using System;
-using System.Collections;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -195,7 +193,7 @@ namespace UnityEngine
 	public class YieldInstruction { }
 	public class WaitForFixedUpdate : YieldInstruction { }
 
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		Transform parentTransform;
 		internal List<Transform> children = new List<Transform>();
@@ -220,8 +218,6 @@ namespace UnityEngine
 			parentTransform = value;
 			if (value != null) value.children.Add(this);
 		}
-		public int childCount { get { return children.Count; } }
-		public IEnumerator GetEnumerator() { return new List<Transform>(children).GetEnumerator(); }
 
 		public Vector3 lossyScale { get { return parent == null ? localScale : Vector3.Scale(parent.lossyScale, localScale); } }
 		public Vector3 position

@@ -76,9 +76,7 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public Collider collider;
-		public Vector3 point;
 		public float distance;
-		public Transform transform { get { return collider.transform; } }
 	}
 
 	public static class Physics
@@ -187,7 +185,7 @@ namespace UnityEngine
 			{
 				if (c.isTrigger) continue;
 				float d = Distance(c, ray);
-				if (d >= 0 && d < hit.distance) hit = new RaycastHit { collider = c, distance = d, point = ray.GetPoint(d) };
+				if (d >= 0 && d < hit.distance) hit = new RaycastHit { collider = c, distance = d };
 			}
 			return hit.collider != null;
 		}

@@ -1,9 +1,8 @@
 // Stand-in for the Unity engine's runtime services: Time (simulated), Input (set by the host),
-// Screen, Application, SystemInfo, Debug, the device's vibrator (iPhoneUtils), WWW (a real HTTP GET)
+// Screen, Application, SystemInfo, Debug, the device's vibrator (iPhoneUtils), WWW (a real HTTP GET, sent in the background)
 // and the Java bridge (a Java class name resolves to the C# class of that full name in stubs/).
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Net.Http;
 using System.Reflection;
 
@@ -15,7 +14,6 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		public int fingerId;
 		public Vector2 position, deltaPosition;
 		public TouchPhase phase;
 	}
@@ -77,7 +75,6 @@ namespace UnityEngine
 		public static Vector3 mousePosition { get { return ToScreen(pointer); } }
 		public static bool GetMouseButton(int button) { return button == 0 && down; }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && pressed; }
-		public static bool GetMouseButtonUp(int button) { return button == 0 && released; }
 		public static bool GetButtonDown(string button) { return button == "Fire1" && pressed; }
 
 		static bool touchScreen { get { return Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer; } }
@@ -92,8 +89,6 @@ namespace UnityEngine
 		}
 
 		public static bool GetKey(KeyCode key) { return keys.Contains(key.ToString().ToLower()); }
-		public static bool GetKey(string name) { return keys.Contains(name); }
-		public static bool GetKeyDown(KeyCode key) { return GetKey(key); }
 		public static bool GetKeyDown(string name) { return keys.Contains(name); }
 	}
 
@@ -119,7 +114,6 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Engine.Say("log " + message); }
-		public static void LogWarning(object message) { Engine.Say("warning " + message); }
 		public static void LogError(object message) { LogException(new Exception(message.ToString())); }
 		public static void LogException(Exception e)
 		{
@@ -138,19 +132,11 @@ namespace UnityEngine
 	public class WWW
 	{
 		static readonly HttpClient client = new HttpClient();
-		public bool isDone { get; private set; }
-		public string text { get; private set; }
-		public string error { get; private set; }
-		public string url { get; private set; }
 
 		public WWW(string url)
 		{
-			this.url = url;
 			Engine.Say("www GET " + url);
-			client.GetStringAsync(url).ContinueWith(t => {
-				if (t.IsFaulted) error = t.Exception.GetBaseException().Message; else text = t.Result;
-				isDone = true;
-			});
+			client.GetAsync(url);
 		}
 	}
 
