@@ -82,19 +82,24 @@ public static class Scenes
 		return Array.ConvertAll(DigitStarts(), start => start + 160);
 	}
 
+	static void Set(MonoBehaviour script, string field, object value) {
+		FieldInfo f = script.GetType().GetField(field);
+		if (f != null) {
+			f.SetValue(script, value);
+		}
+	}
+
+	// The score and finesse effects share their fields' names.
 	static GameObject Effect<T>(string name, GameObject particles) where T : MonoBehaviour {
 		GameObject go = Obj(name, null, Vector3.zero);
 		T script = go.AddComponent<T>();
-		foreach (string field in new string[] { "numberPositionsStart", "numberPositionsEnd", "numberMaterial", "numberShadowMaterial", "finesseMaterial", "particleSystemPrefab", "particleSystemOffset" }) {
-			FieldInfo f = typeof(T).GetField(field);
-			if (f == null) {
-				continue;
-			}
-			object value = field == "numberPositionsStart" ? DigitStarts() : field == "numberPositionsEnd" ? DigitEnds()
-				: field == "particleSystemPrefab" ? particles : field == "particleSystemOffset" ? (object)new Vector3(0, -0.2f, 0)
-				: Mat(name + " " + field, "Transparent/Diffuse", Tex(field == "finesseMaterial" ? "finesse" : "numbers"));
-			f.SetValue(script, value);
-		}
+		Set(script, "numberPositionsStart", DigitStarts());
+		Set(script, "numberPositionsEnd", DigitEnds());
+		Set(script, "numberMaterial", Mat(name + " numbers", "Transparent/Diffuse", Tex("numbers")));
+		Set(script, "numberShadowMaterial", Mat(name + " shadow", "Transparent/Diffuse", Tex("numbers")));
+		Set(script, "finesseMaterial", Mat(name + " finesse", "Transparent/Diffuse", Tex("finesse")));
+		Set(script, "particleSystemPrefab", particles);
+		Set(script, "particleSystemOffset", new Vector3(0, -0.2f, 0));
 		return Prefab(go);
 	}
 
@@ -217,15 +222,12 @@ public static class Scenes
 		game.finalBuyButtonRect = new Rect(0.55f, 0.8f, 0.35f, 0.08f);
 		game.finalContinueButtonRect = new Rect(0.3f, 0.8f, 0.4f, 0.08f);
 		game.knobPositions = new Vector2[] { new Vector2(0.2f, 0.3f), new Vector2(0.2f, 0.4f), new Vector2(0.2f, 0.5f), new Vector2(0.2f, 0.6f) };
-		game.knobSteps = new int[] { 4, 4, 4, 4 };
-		game.knobNames = new string[] { "Sound", "Music", "Haptic", "Quality" };
 
 		game.black = Tex("black");
 		game.splashScreen = Tex("splash");
 		game.creditScreen = Tex("credits");
 		game.menuBackGround = Tex("menuBackground");
 		game.titleTexture = Tex("title");
-		game.pauseTexture = Tex("pauseTitle");
 		game.menuSet = Tex("menuSet");
 		game.menuHighScore = Tex("menuHighScore");
 		game.progressBarGrey = Tex("progressGrey");
@@ -244,7 +246,6 @@ public static class Scenes
 		game.longLineSound = Clip("longLine", 1.5f);
 		game.finesseSound = Clip("finesse", 1.5f);
 		game.winLevelSetSound = Clip("winLevelSet", 2.5f);
-		game.meterBreaking = Clip("meterBreaking", 1f);
 
 		GameObject mainLight = Obj("Main Light", null, new Vector3(0, 8, 0));
 		mainLight.AddComponent<Light>();
@@ -268,7 +269,6 @@ public static class Scenes
 			musicControl.musicPlayerTracks[i].volume = 0;
 		}
 		musicControl.musicVolumeDelta = new float[] { 0.2f, 0.2f };
-		musicControl.masterVolume = 1;
 		musicControl.gameControl = controller;
 		game.musicObject = music;
 
@@ -307,7 +307,6 @@ public static class Scenes
 		}
 		hud.levelRollers = new GameObject[] { Obj("Level Roller 0", null, new Vector3(1.4f, 1, 4.4f), "roller"), Obj("Level Roller 1", null, new Vector3(0.9f, 1, 4.4f), "roller") };
 		hud.timerRollers = new GameObject[] { Obj("Set Roller 0", null, new Vector3(2.4f, 1, 4.4f), "roller") };
-		hud.zeroRotation = 0;
 		hud.counterTick = Clip("counterTick", 0.05f);
 		hud.topBlank = Obj("Top Blank", null, new Vector3(0, 0.9f, 4.4f), "blank");
 		hud.bottomBlank = Obj("Bottom Blank", null, new Vector3(0, 0.9f, -4.4f), "blank");

@@ -28,7 +28,7 @@ public class PlayTests : SceneTest
 		Assert.Equal(2, h.game.ballScripts.Count);
 		Assert.True(reds.All(r => r.destroyed));
 		Engine.Frame();
-		Assert.Contains("(8 vertices)", h.Screen().Split('\n').Single(l => l.Contains("Score Effect numberMaterial")));
+		Assert.Contains("(8 vertices)", h.Screen().Split('\n').Single(l => l.Contains("Score Effect numbers")));
 		Engine.Frames(60);
 		Assert.Equal(3, Count(h.Said, "sound ballRemove"));
 		Assert.True(reds.All(r => r == null));
@@ -44,7 +44,7 @@ public class PlayTests : SceneTest
 		Assert.Equal(10, h.game.finesseMultiplier);
 		Assert.Equal(15 + 10 * 10, h.data.score);
 		Engine.Frame();
-		Assert.Contains("(12 vertices)", h.Screen().Split('\n').Single(l => l.Contains("Finesse Effect numberMaterial")));
+		Assert.Contains("(12 vertices)", h.Screen().Split('\n').Single(l => l.Contains("Finesse Effect numbers")));
 	}
 
 	[Fact]

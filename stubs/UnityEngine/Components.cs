@@ -142,7 +142,6 @@ namespace UnityEngine
 	public class Light : Behaviour
 	{
 		public float intensity = 1;
-		public Color color = Color.white;
 	}
 
 	public class ParticleSystem : Component
@@ -150,9 +149,8 @@ namespace UnityEngine
 		public bool enableEmission = true;
 		public Color startColor = Color.white;
 		public float emissionRate = 10;
-		public bool isPlaying { get; private set; }
-		public void Play() { isPlaying = true; }
-		public void Stop() { isPlaying = false; }
+		public void Play() { }
+		public void Stop() { }
 	}
 
 	public class ParticleSystemRenderer : Renderer { }
