@@ -161,7 +161,7 @@ namespace UnityEngine
 				{
 					MonoBehaviour mb = c as MonoBehaviour;
 					if (mb == null || !mb.enabled || mb.destroyed || !mb.awoken || !go.activeInHierarchy) continue;
-					if (!mb.started && method != "OnApplicationQuit") Call(mb, "Start");
+					if (!mb.started && method != "OnApplicationQuit") { mb.started = true; Call(mb, "Start"); }
 					if (Find(mb.GetType(), method, null) == null) continue;
 					if (method == "OnGUI") GUI.ResetState();
 					Call(mb, method);
@@ -171,13 +171,9 @@ namespace UnityEngine
 
 		internal static bool Call(Component c, string method, object arg = null)
 		{
-			if (method == "Start") ((MonoBehaviour)c).started = true;
 			MethodInfo m = Find(c.GetType(), method, arg);
 			if (m == null) return false;
-			Guard(() => {
-				object result = m.Invoke(c, m.GetParameters().Length == 0 ? null : new object[] { arg });
-				if (result is IEnumerator) ((IEnumerator)result).MoveNext();
-			});
+			Guard(() => m.Invoke(c, m.GetParameters().Length == 0 ? null : new object[] { arg }));
 			return true;
 		}
 
