@@ -117,6 +117,14 @@ class Harness
 		return Engine.guiItems.Where(i => i.image.StartsWith("knob")).ElementAt(row * 4 + column - (row == 3 ? 1 : 0));
 	}
 
+	// Taps the 3D pause button where the camera shows it.
+	public void Pause()
+	{
+		Vector2 pause = Engine.ScreenPlace(Camera.main, game.pauseButton.transform.position);
+		Engine.Tap(pause.x, pause.y);
+		Engine.Frames(30);
+	}
+
 	public void TapItem(GUIItem item, int settle = 30)
 	{
 		Engine.Tap(item.rect.center.x, item.rect.center.y);

@@ -69,9 +69,7 @@ public class MenuTests : SceneTest
 	{
 		Harness h = new Harness();
 		h.Play();
-		Vector2 pause = Engine.ScreenPlace(Camera.main, h.game.pauseButton.transform.position);
-		Engine.Tap(pause.x, pause.y);
-		Engine.Frames(30);
+		h.Pause();
 		Assert.Equal(GameState.PAUSED, h.game.gameState);
 		Assert.Equal(0f, Time.timeScale);
 		h.Tap("miniMenuPlayStyle");
@@ -79,15 +77,13 @@ public class MenuTests : SceneTest
 
 		balloonScript[] reds = h.Balloons(BalloonType.RED);
 		h.Line(reds[0], reds[1], reds[2]);
-		Engine.Tap(pause.x, pause.y);
-		Engine.Frames(30);
+		h.Pause();
 		h.Tap("miniMenuReplayStyle");
 		Assert.Equal(GameState.MAIN_GAME, h.game.gameState);
 		Assert.Equal(5, h.game.ballScripts.Count);
 		Assert.Equal(0, h.data.score);
 
-		Engine.Tap(pause.x, pause.y);
-		Engine.Frames(30);
+		h.Pause();
 		h.Tap("miniOptionsButtonStyle");
 		Assert.Equal(GameState.OPTIONS, h.game.gameState);
 		h.Tap("PLAY");

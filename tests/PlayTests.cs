@@ -187,9 +187,7 @@ public class PlayTests : SceneTest
 		Assert.Equal("Diffuse", red.sharedMaterial.shader.name);
 		Assert.Equal("ball0", red.sharedMaterial.mainTexture.name);
 		Assert.DoesNotContain("object Shadow", h.Screen());
-		Vector2 pause = Engine.ScreenPlace(Camera.main, h.game.pauseButton.transform.position);
-		Engine.Tap(pause.x, pause.y);
-		Engine.Frames(30);
+		h.Pause();
 		h.Tap("miniOptionsButtonStyle");
 		h.TapItem(h.Option(3, 3));
 		h.Tap("PLAY");
@@ -215,9 +213,7 @@ public class PlayTests : SceneTest
 		Assert.Contains("analytics LevelLost Number=1 Score=125", h.Said);
 		Engine.Frames(30);
 		h.Tap("miniMenuRestartStyle");
-		Vector2 pause = Engine.ScreenPlace(Camera.main, h.game.pauseButton.transform.position);
-		Engine.Tap(pause.x, pause.y);
-		Engine.Frames(30);
+		h.Pause();
 		h.Tap("miniMenuMenuStyle");
 		Assert.Contains("analytics LevelQuit Number=1 Score=62", h.Said);
 	}

@@ -91,9 +91,7 @@ public class SaveTests : SceneTest
 		h.WinLevel();
 		h.Tap("miniMenuNextStyle");
 		Engine.Frames(60);
-		Vector2 pause = Engine.ScreenPlace(Camera.main, h.game.pauseButton.transform.position);
-		Engine.Tap(pause.x, pause.y);
-		Engine.Frames(30);
+		h.Pause();
 		h.Tap("miniOptionsButtonStyle");
 		h.TapItem(h.Option(1, 3));
 		float trial = h.data.secondsFreePlayRemaining;

@@ -101,11 +101,11 @@ namespace UnityEngine
 		internal static void Step()
 		{
 			List<Collider> colliders = Colliders();
+			List<Rigidbody> bodies = colliders.ConvertAll(c => c.attachedRigidbody);
 			Dictionary<Object, Vector3> velocities = new Dictionary<Object, Vector3>();
 			Dictionary<Object, Vector3> positions = new Dictionary<Object, Vector3>();
-			foreach (Collider c in colliders)
+			foreach (Rigidbody rb in bodies)
 			{
-				Rigidbody rb = c.attachedRigidbody;
 				if (rb == null || positions.ContainsKey(rb)) continue;
 				Vector3 now = rb.transform.position, before;
 				positions[rb] = now;
@@ -118,7 +118,7 @@ namespace UnityEngine
 				for (int j = i + 1; j < colliders.Count; j++)
 				{
 					Collider a = colliders[i], b = colliders[j];
-					Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
+					Rigidbody ra = bodies[i], rb = bodies[j];
 					if ((ra == null && rb == null) || (ra != null && ra == rb) || !Overlap(a, b)) continue;
 					KeyValuePair<Collider, Collider> pair = new KeyValuePair<Collider, Collider>(a, b);
 					now2.Add(pair);
