@@ -14,7 +14,11 @@ public class PlayTests : SceneTest
 		h.Play();
 		balloonScript[] reds = h.Balloons(BalloonType.RED);
 		balloonScript yellow = h.Balloons(BalloonType.YELLOW)[0];
-		Vector2 a = h.Place(reds[0]), b = h.Place(reds[1]), y = h.Place(yellow);
+		Vector2 a = h.Place(reds[0]), b = h.Place(reds[1]), c = h.Place(reds[2]), y = h.Place(yellow);
+		float above = a.y - (y.y - a.y) / 2;
+		Engine.Drag(a, new Vector2(a.x, above), new Vector2(c.x, above), c);
+		Assert.Equal(0, h.data.score);
+		Assert.Equal(5, h.game.ballScripts.Count);
 		Engine.Press(a.x, a.y);
 		for (int i = 1; i <= 10; i++) Engine.Move(a.x + (b.x - a.x) * i / 10, a.y);
 		for (int i = 1; i <= 10; i++) Engine.Move(b.x + (y.x - b.x) * i / 10, b.y + (y.y - b.y) * i / 10);
@@ -22,7 +26,7 @@ public class PlayTests : SceneTest
 		Assert.Equal(2, burst.selectedBalloons.Count);
 		Assert.Contains("object Connecting Line", h.Screen());
 		Engine.Move(b.x, b.y);
-		Engine.Move(h.Place(reds[2]).x, b.y);
+		Engine.Move(c.x, c.y);
 		Engine.Release();
 		Assert.Equal(15, h.data.score);
 		Assert.Equal(2, h.game.ballScripts.Count);

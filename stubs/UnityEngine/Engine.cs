@@ -295,7 +295,7 @@ namespace UnityEngine
 			{
 				if (t == typeof(MonoBehaviour)) continue;
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					f.SetValue(dst, Remap(f.GetValue(src), map));
+					if (Serialized(f) || !t.IsSubclassOf(typeof(MonoBehaviour))) f.SetValue(dst, Remap(f.GetValue(src), map));
 			}
 			dst.Cloned();
 		}
@@ -322,6 +322,12 @@ namespace UnityEngine
 			return value;
 		}
 
+		// A script's copy holds only what the engine serializes; its other fields start as a new instance's.
+		static bool Serialized(FieldInfo f)
+		{
+			return (f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && !f.IsNotSerialized;
+		}
+
 		// Fields the engine fills when it loads a scene are never null: strings, arrays, lists, styles
 		// and serializable classes.
 		internal static void FillSerializedDefaults(Component c)
@@ -330,7 +336,7 @@ namespace UnityEngine
 			for (Type t = c.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (!(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || f.GetValue(c) != null) continue;
+					if (!Serialized(f) || f.GetValue(c) != null) continue;
 					Type ft = f.FieldType;
 					if (ft == typeof(string)) f.SetValue(c, "");
 					else if (ft.IsArray) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
