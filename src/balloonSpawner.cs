@@ -103,7 +103,8 @@ public class balloonSpawner : MonoBehaviour {
 
 	public void restartLevel() {
 		int levelSet = gameControllerScript.persistentData.currentLevelSet;
-		int level = gameControllerScript.persistentData.level;
+		int level = System.Math.Min(gameControllerScript.persistentData.level, getNumberLevelsInSet(levelSet) - 1);
+		gameControllerScript.persistentData.level = level;
 		int[] cells = levelSets[levelSet].levelData[level];
 		int rows = cells.Length / gridWidth;
 		for (int i = 0; i < cells.Length; i++) {

@@ -38,6 +38,16 @@ public class MenuTests : SceneTest
 		Assert.Equal(GameState.MAIN_GAME, h.game.gameState);
 		Assert.Equal(0, h.data.level);
 		Assert.Equal(5, h.game.ballScripts.Count);
+
+		h = new Harness(Harness.Saved("highestSetAchieved=1", "highestLevelsInSetReached0=3", "levelSetComplete0=True"));
+		h.Play();
+		Assert.Equal(2, h.data.level);
+		Assert.Equal(6, h.game.ballScripts.Count);
+		h.WinLevel();
+		Engine.Tap(240, 400);
+		Engine.Frames(30);
+		Assert.Equal(GameState.FRONT_END, h.game.gameState);
+		Assert.Equal(1, h.data.currentLevelSet);
 	}
 
 	[Fact]
