@@ -113,7 +113,7 @@ public class GameControllerScript: MonoBehaviour
 
 	
 	//the Option screen variable
-	private GameState returnState;
+	private GameState returnState = GameState.FRONT_END;
 	public GUIStyle subScore;
 	string appName="TiltAndSwipe";
 	

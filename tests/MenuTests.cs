@@ -144,6 +144,8 @@ public class MenuTests : SceneTest
 		h.Tap("invisibleButtonStyle");
 		Engine.Key("menu");
 		Assert.Equal(GameState.OPTIONS, h.game.gameState);
+		h.Tap("optionMenuButtonStyle");
+		Assert.Equal(GameState.FRONT_END, h.game.gameState);
 		Engine.Key("escape");
 		Assert.True(Engine.quitting);
 		Assert.Contains("log Application Quits", h.Said);
