@@ -1470,6 +1470,7 @@ public Rect levelNumber, setNumber, setForwardButton, setBackwardsButton, highSc
 			if (persistentData.maxSetPurchased == 0 )
 			{
 				//prompt for purchase to carry on.
+				persistentData.setMaxSetPurchased(0);
 				startPAXSellUp();
 				persistentData.level = 0;
 			}

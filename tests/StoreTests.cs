@@ -71,6 +71,15 @@ public class StoreTests : SceneTest
 		Assert.True(h.data.setComplete(2));
 		Assert.Equal(2, h.data.currentLevelSet);
 		Assert.Equal(GameState.PAX_SELLUP, h.game.gameState);
+		h.Tap("invisibleButtonStyle");
+		h.Tap("finalNoThanksButton");
+		Engine.Drag(new Vector2(440, 400), new Vector2(280, 400));
+		Engine.Frames(60);
+		h.Tap("CONTINUE");
+		Assert.Equal(2, h.data.currentLevelSet);
+		Engine.Quit();
+		h = new Harness(h.folder);
+		Assert.Equal(2, h.data.currentLevelSet);
 	}
 
 	[Fact]
