@@ -10,6 +10,7 @@ public class balloonSpawner : MonoBehaviour {
 	public float balloonHeight = 0f;
 
 	private GameControllerScript gameControllerScript;
+	private int tutorialToShow = -1;
 
 	const int _ = -1, R = 0, Y = 1, G = 2, C = 3, B = 4, M = 5, K = 6, J = 7, P = 8, CUBE = 9, TRI = 18;
 
@@ -122,7 +123,15 @@ public class balloonSpawner : MonoBehaviour {
 
 		GameObject[] tutorials = gameControllerScript.tutorialControls;
 		if (levelSet == 0 && level < tutorials.Length && tutorials[level] != null) {
-			gameControllerScript.showNewTutorial(level);
+			tutorialToShow = level;
+		}
+	}
+
+	// The tutorial opens on the frame after the level is laid out, once the caller has set the state.
+	void Update() {
+		if (tutorialToShow >= 0) {
+			gameControllerScript.showNewTutorial(tutorialToShow);
+			tutorialToShow = -1;
 		}
 	}
 

@@ -17,7 +17,7 @@ public class tutorialFlash : MonoBehaviour {
 
         if (flashOn)
         {
-            timer += Time.deltaTime;
+            timer += Time.unscaledDeltaTime;
             float scale = 1f + 0.1f * Mathf.Sin(timer * 10f);
             transform.localScale = originalScale * scale;
         }

@@ -89,6 +89,7 @@ public class MenuTests : SceneTest
 		h.Line(reds[0], reds[1], reds[2]);
 		h.Pause();
 		h.Tap("miniMenuReplayStyle");
+		h.Tap("skipButtonStyle");
 		Assert.Equal(GameState.MAIN_GAME, h.game.gameState);
 		Assert.Equal(5, h.game.ballScripts.Count);
 		Assert.Equal(0, h.data.score);

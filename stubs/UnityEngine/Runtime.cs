@@ -27,11 +27,13 @@ namespace UnityEngine
 		public static float time { get; private set; }
 		public static float timeSinceLevelLoad { get { return time; } }
 		public static float realtimeSinceStartup { get; private set; }
+		public static float unscaledDeltaTime { get; private set; }
 
-		internal static void Reset() { frameDelta = time = realtimeSinceStartup = 0; timeScale = 1; fixedDeltaTime = 0.02f; }
+		internal static void Reset() { frameDelta = time = realtimeSinceStartup = unscaledDeltaTime = 0; timeScale = 1; fixedDeltaTime = 0.02f; }
 		internal static void Advance(float step)
 		{
 			frameDelta = step * timeScale;
+			unscaledDeltaTime = step;
 			time += frameDelta;
 			realtimeSinceStartup += step;
 		}
