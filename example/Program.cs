@@ -8,10 +8,17 @@ static class Program
 {
 	static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 
+	static Vector2[] Points(string[] w)
+	{
+		Vector2[] points = new Vector2[(w.Length - 1) / 2];
+		for (int i = 0; i < points.Length; i++) points[i] = new Vector2(F(w[1 + 2 * i]), F(w[2 + 2 * i]));
+		return points;
+	}
+
 	static int Main(string[] args)
 	{
 		RuntimePlatform platform = RuntimePlatform.Android;
-		string scene = "main", scores = Environment.GetEnvironmentVariable("HIGHSCORE_URL");
+		string scene = "main", scores = Environment.GetEnvironmentVariable("HIGHSCORE_URL") ?? "http://127.0.0.1:8089/gamescores/highscores.php";
 		for (int i = 0; i + 1 < args.Length; i += 2)
 		{
 			switch (args[i])
@@ -44,11 +51,10 @@ static class Program
 		switch (w[0])
 		{
 			case "tap": Engine.Tap(F(w[1]), F(w[2])); break;
-			case "drag":
-				Vector2[] points = new Vector2[(w.Length - 1) / 2];
-				for (int i = 0; i < points.Length; i++) points[i] = new Vector2(F(w[1 + 2 * i]), F(w[2 + 2 * i]));
-				Engine.Drag(points);
-				break;
+			case "drag": Engine.Drag(Points(w)); break;
+			case "press": Engine.Press(F(w[1]), F(w[2])); break;
+			case "move": Engine.MoveThrough(Points(w)); break;
+			case "release": Engine.Release(); break;
 			case "swipe":
 				float from = w.Length > 1 && w[1] == "right" ? 0.6f : 0.9f;
 				Engine.Drag(new Vector2(from * Screen.width, Screen.height / 2), new Vector2((1.5f - from) * Screen.width, Screen.height / 2));
@@ -58,7 +64,7 @@ static class Program
 			case "frames": Engine.Frames(int.Parse(w[1])); break;
 			case "screen": Engine.PrintFrame(Console.Out); break;
 			case "quit": Engine.Quit(); break;
-			default: Console.WriteLine("commands: tap X Y, drag X1 Y1 X2 Y2 ..., swipe left|right, key space|escape|menu, tilt X Y Z, frames N, screen, quit"); break;
+			default: Console.WriteLine("commands: tap X Y, drag X1 Y1 X2 Y2 ..., press X Y, move X Y ..., release, swipe left|right, key space|escape|menu, tilt X Y Z, frames N, screen, quit"); break;
 		}
 	}
 }

@@ -84,17 +84,23 @@ namespace UnityEngine
 		public static void Release() { Input.Queue(2, Input.pointer); Frame(); }
 		public static void Tap(float x, float y) { Press(x, y); Release(); }
 
-		// A finger pressed at the first point, moved through the others a few pixels a frame, then lifted.
+		// A finger pressed at the first point, moved through the others, then lifted.
 		public static void Drag(params Vector2[] points)
 		{
 			Press(points[0].x, points[0].y);
-			for (int i = 1; i < points.Length; i++)
+			MoveThrough(new ArraySegment<Vector2>(points, 1, points.Length - 1).ToArray());
+			Release();
+		}
+
+		// The finger moved from where it is through the points, a few pixels a frame.
+		public static void MoveThrough(params Vector2[] points)
+		{
+			foreach (Vector2 to in points)
 			{
-				Vector2 from = points[i - 1], step = points[i] - from;
+				Vector2 from = Input.pointer, step = to - from;
 				int steps = Math.Max(1, (int)(step.magnitude / 8f));
 				for (int s = 1; s <= steps; s++) Move(from.x + step.x * s / steps, from.y + step.y * s / steps);
 			}
-			Release();
 		}
 
 		public static void Key(string name) { Input.QueueKey(name.ToLower()); Frame(); }
@@ -346,7 +352,7 @@ namespace UnityEngine
 				}
 		}
 
-		// The last frame as a player would see it: GUI items, visible objects, meshes drawn.
+		// The last frame as a player would see it: GUI items, visible objects, meshes drawn, lights, sounds.
 		public static void PrintFrame(TextWriter w)
 		{
 			w.WriteLine("frame " + frameCount + " (" + Screen.width + "x" + Screen.height + ")");
@@ -357,10 +363,20 @@ namespace UnityEngine
 				Renderer r = go.GetComponent<Renderer>();
 				if (!go.activeInHierarchy || r == null || !r.enabled || r is ParticleSystemRenderer) continue;
 				Material m = r.sharedMaterial;
+				Vector3 angles = go.transform.eulerAngles, scale = go.transform.lossyScale;
 				w.WriteLine("  object " + go.name + " at " + ScreenPlace(cam, go.transform.position) +
+					(angles != Vector3.zero ? " rotation " + angles : "") + (scale != Vector3.one ? " scale " + scale : "") +
 					(m != null && m.mainTexture != null ? " texture " + m.mainTexture.name : ""));
 			}
 			foreach (MeshDraw d in meshDraws) w.WriteLine("  mesh " + d.mesh.name + " (" + d.mesh.vertices.Length + " vertices) at " + ScreenPlace(cam, d.position) + " material " + (d.material != null ? d.material.name : ""));
+			foreach (GameObject go in objects)
+				foreach (Component c in go.components)
+				{
+					Light l = c as Light;
+					AudioSource a = c as AudioSource;
+					if (l != null && l.enabled && go.activeInHierarchy) w.WriteLine("  light " + go.name + " direction " + go.transform.forward + " intensity " + l.intensity.ToString("0.##"));
+					if (a != null && a.isPlaying) w.WriteLine("  sound " + a.clip.name + " on " + go.name + " volume " + a.volume.ToString("0.##"));
+				}
 		}
 
 		public static Vector2 ScreenPlace(Camera cam, Vector3 world)
