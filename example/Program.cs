@@ -18,7 +18,7 @@ static class Program
 	static int Main(string[] args)
 	{
 		RuntimePlatform platform = RuntimePlatform.Android;
-		string scene = "main", scores = Environment.GetEnvironmentVariable("HIGHSCORE_URL") ?? "http://127.0.0.1:8089/gamescores/highscores.php";
+		string scene = "main", scores = Environment.GetEnvironmentVariable("HIGHSCORE_URL");
 		for (int i = 0; i + 1 < args.Length; i += 2)
 		{
 			switch (args[i])

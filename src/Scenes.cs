@@ -172,9 +172,7 @@ public static class Scenes
 		game.ballsRemovedSound = controller.AddComponent<AudioSource>();
 		game.ballsRemovedSound.clip = Clip("ballRemove", 0.15f);
 		game.balloons = Obj("balloons", controller.transform, Vector3.zero);
-		if (highScoreAddress != null) {
-			game.highScoreAddress = highScoreAddress;
-		}
+		game.highScoreAddress = highScoreAddress ?? "http://127.0.0.1:8089/gamescores/highscores.php";
 
 		game.gameState = GameState.SPLASH;
 		game.clearPersistentData = false;

@@ -19,7 +19,7 @@ class Harness
 	public string folder;
 	public GameControllerScript game;
 
-	public Harness(string folder = null, RuntimePlatform platform = RuntimePlatform.Android, string scores = "http://127.0.0.1:8089/gamescores/highscores.php", bool paid = false)
+	public Harness(string folder = null, RuntimePlatform platform = RuntimePlatform.Android, string scores = null, bool paid = false)
 	{
 		this.folder = folder ?? Path.Combine(Path.GetTempPath(), "balloons-" + Guid.NewGuid());
 		PlayerPrefs.PlayerPrefs.folder = this.folder;
