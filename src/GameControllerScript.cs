@@ -2720,6 +2720,7 @@ public Rect levelNumber, setNumber, setForwardButton, setBackwardsButton, highSc
 			
 			if (Input.GetKey(KeyCode.Menu))
 			{
+				if (gameState != GameState.OPTIONS) returnState = gameState;
 				gameState = GameState.OPTIONS  ;
 			}
 		}

@@ -142,9 +142,21 @@ public class MenuTests : SceneTest
 	public void AndroidKeysOpenOptionsAndQuitOutsidePlay()
 	{
 		Harness h = new Harness();
-		h.Tap("invisibleButtonStyle");
+		h.Play();
+		h.Pause();
 		Engine.Key("menu");
 		Assert.Equal(GameState.OPTIONS, h.game.gameState);
+		h.Tap("PLAY");
+		Assert.Equal(GameState.PAUSED, h.game.gameState);
+		h.Tap("miniMenuPlayStyle");
+		Assert.Equal(GameState.MAIN_GAME, h.game.gameState);
+		Assert.Equal(5, h.game.ballScripts.Count);
+
+		h.Pause();
+		h.Tap("miniOptionsButtonStyle");
+		h.Tap("PLAY");
+		h.Tap("miniMenuMenuStyle");
+		Engine.Key("menu");
 		h.Tap("optionMenuButtonStyle");
 		Assert.Equal(GameState.FRONT_END, h.game.gameState);
 		Engine.Key("escape");
