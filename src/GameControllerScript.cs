@@ -2757,6 +2757,7 @@ public Rect levelNumber, setNumber, setForwardButton, setBackwardsButton, highSc
 				if (Input.GetButtonDown("Fire1"))
 				{
 					gameState = GameState.LEVEL_LOST;
+					persistentData.adjustScoreLifeLost();
 				}
 			}
 		}

@@ -127,8 +127,10 @@ public class PlayTests : SceneTest
 		float intensity = h.game.selectedLight.intensity;
 		Engine.Frames(3);
 		Assert.NotEqual(intensity, h.game.selectedLight.intensity);
-		Engine.Frames(30);
+		Assert.Contains("light Selected Light at " + h.Place(reds[2]), h.Screen());
+		Engine.Tap(240, 700);
 		Assert.Equal(GameState.LEVEL_LOST, h.game.gameState);
+		Engine.Frames(30);
 		Assert.Equal(5, h.data.score);
 		Assert.False(h.game.GetComponent<attemptBalloonBurst>().selectedBalloons.Any());
 		h.Tap("miniMenuRestartStyle");

@@ -374,7 +374,7 @@ namespace UnityEngine
 				{
 					Light l = c as Light;
 					AudioSource a = c as AudioSource;
-					if (l != null && l.enabled && go.activeInHierarchy) w.WriteLine("  light " + go.name + " direction " + go.transform.forward + " intensity " + l.intensity.ToString("0.##"));
+					if (l != null && l.enabled && go.activeInHierarchy) w.WriteLine("  light " + go.name + " at " + ScreenPlace(cam, go.transform.position) + " direction " + go.transform.forward + " intensity " + l.intensity.ToString("0.##"));
 					if (a != null && a.isPlaying) w.WriteLine("  sound " + a.clip.name + " on " + go.name + " volume " + a.volume.ToString("0.##"));
 				}
 		}
