@@ -155,6 +155,7 @@ public class ConnectingLineScript : MonoBehaviour {
 			vertCount += 4;
 			triCount += 6;
 		}
+		Destroy(thisMesh);
 		thisMesh = new Mesh();
 		thisMesh.vertices = verts1;
 		thisMesh.triangles = tris;

@@ -66,6 +66,7 @@ public class CustomText {
 				verts1[i].x -= offsetWidth;
 				verts1[i].z -= letterHeight * 0.5f;
 			}
+			Object.Destroy(multiplierMesh);
 			multiplierMesh = new Mesh();
 			multiplierMesh.vertices = verts1;
 			multiplierMesh.triangles = tris;

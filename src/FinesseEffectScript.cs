@@ -37,7 +37,7 @@ public class FinesseEffectScript : MonoBehaviour {
 	
 	public void destroyNow () {
 		Destroy (particleSystem);
-		Destroy (this);
+		Destroy (gameObject);
 	}
 
 	void OnDestroy() {
@@ -45,6 +45,8 @@ public class FinesseEffectScript : MonoBehaviour {
 			particleSystem.GetComponent<ParticleSystem>().Stop();
 			Destroy (particleSystem, 1.0f);
 		}
+		Destroy (numberMaterial);
+		Destroy (thisMesh);
 	}
 
 	public void setUp (Color startColor, string stringValue, float speed, float particleSpawnRate) {
@@ -165,6 +167,6 @@ public class FinesseEffectScript : MonoBehaviour {
 
 		particleSystem.transform.position = transform.position + particleSystemOffset;
 
-		particleSystem.GetComponent<ParticleSystem>().renderer.material.color = thisColor;
+		particleSystem.GetComponent<ParticleSystem>().renderer.material.color = numberMaterial.color;
 	}
 }

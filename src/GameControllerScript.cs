@@ -1971,6 +1971,7 @@ public Rect levelNumber, setNumber, setForwardButton, setBackwardsButton, highSc
 			localRect.width = newWidth;
 			
 			GUI.DrawTexture(localRect, tempTexture);
+			Destroy(tempTexture);
 			
 			
 		}

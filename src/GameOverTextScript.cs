@@ -50,5 +50,6 @@ public class GameOverTextScript : MonoBehaviour
 		scale = 2;
 		rotation = 180;
 		pulseAmplitude = .04f;
+		pulse = false;
 	}	
 }

@@ -96,6 +96,7 @@ public class PersistentData
 
         puzzleScore = 0;
         continuousScore = 0;
+        timedScore = 0;
 
         maxSetPurchased = 0;
 
@@ -396,7 +397,7 @@ public class PersistentData
         {
             if (gameControllerScript.balloonSpawnerScript.getnumberAwardsinSet(setNumber) == 3)
                 return 1;
-            else if (gameControllerScript.balloonSpawnerScript.getnumberAwardsinSet(setNumber) == 3)
+            else if (gameControllerScript.balloonSpawnerScript.getnumberAwardsinSet(setNumber) == 4)
                 return 5;
             else
                 return 10;

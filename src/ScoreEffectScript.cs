@@ -51,7 +51,7 @@ public class ScoreEffectScript : MonoBehaviour {
 
 	public void destroyNow() {
 		Destroy(particleSystem);
-		Destroy(this);
+		Destroy(gameObject);
 	}
 
 	void OnDestroy() {
@@ -60,6 +60,8 @@ public class ScoreEffectScript : MonoBehaviour {
 			particleSystem.GetComponent<ParticleSystem>().Stop();
 			Destroy(particleSystem,1f);
 		}
+		Destroy(numberMaterial);
+		Destroy(thisMesh);
 
 	}
 	
@@ -102,7 +104,8 @@ public class ScoreEffectScript : MonoBehaviour {
 
 		if(isFinesse) {
 
-			numberMaterial = finesseMaterial;
+			Destroy(numberMaterial);
+			numberMaterial = new Material(finesseMaterial);
 			float length = 2f;
 			float height = 1f;
 
@@ -247,6 +250,6 @@ public class ScoreEffectScript : MonoBehaviour {
 
 		particleSystem.transform.position = transform.position + particleSystemOffset;
 		
-		particleSystem.GetComponent<ParticleSystem>().renderer.material.color = c;
+		particleSystem.GetComponent<ParticleSystem>().renderer.material.color = numberMaterial.color;
 	}
 }

@@ -168,6 +168,7 @@ public class balloonScript : MonoBehaviour {
 		
 		
 		backMeshVerts = vertices;
+		Destroy(multiplierBackMesh);
 		multiplierBackMesh = new Mesh();
 		multiplierBackMesh.vertices = vertices;
 		multiplierBackMesh.triangles = triangles;
@@ -185,6 +186,7 @@ public class balloonScript : MonoBehaviour {
 		bonusText.updateGraphic(scoreEffectScript.textureOriginalWidth, scoreEffectScript.numberPositionsStart, scoreEffectScript.numberPositionsEnd,
 		                        scoreEffectScript.textureOriginalHeight, multiplierValue, new Rect(transform.position.x, transform.position.z, 0, 0.8f),
 		                        multiplierMaterial, transform.position.y);
+		Destroy(multiplierMesh);
 		multiplierMesh = bonusText.multiplierMesh;
 		setUpBonusBackGraphic();
 	}
@@ -405,7 +407,7 @@ public class balloonScript : MonoBehaviour {
 		}
 		
 		setUpBonusGraphic();
-		particleSystem.GetComponent<ParticleSystemRenderer>().material = normalParticleMaterial;
+		particleSystem.GetComponent<ParticleSystemRenderer>().material = multiplierValue > 0 ? bonusParticleMaterial : normalParticleMaterial;
 		
 	}
 	

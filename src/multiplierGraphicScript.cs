@@ -90,6 +90,7 @@ public class multiplierGraphicScript : UnityEngine.MonoBehaviour
                 verts[i].z = verts[i].z - letterHeight * 0.5f;
             }
 
+            Destroy(multiplierMesh);
             multiplierMesh = new Mesh();
             multiplierMesh.vertices = verts;
             multiplierMesh.triangles = tris;        //NOTE - CLOCKWISE TRIS + cull back or anticlockwise + cull off

@@ -107,7 +107,7 @@ public class MenuTests : SceneTest
 	[Fact]
 	public void OptionsSetTheRowsBuyPageAndHiddenReset()
 	{
-		Harness h = new Harness();
+		Harness h = new Harness(Harness.Saved("timedScore=40"));
 		h.Tap("invisibleButtonStyle");
 		h.Tap("OPTIONS");
 		Assert.NotNull(h.Item("demo1: store"));
@@ -135,7 +135,9 @@ public class MenuTests : SceneTest
 		for (int i = 0; i < 8; i++) h.TapItem(h.Option(0, 0), 5);
 		Assert.Equal(GameState.SPLASH, h.game.gameState);
 		Assert.Equal(2, h.data.musicLevel);
-		Assert.Contains("musicLevel=2", System.IO.File.ReadAllText(System.IO.Path.Combine(h.folder, "prefs.txt")));
+		string prefs = System.IO.File.ReadAllText(System.IO.Path.Combine(h.folder, "prefs.txt"));
+		Assert.Contains("musicLevel=2", prefs);
+		Assert.Contains("timedScore=0", prefs);
 	}
 
 	[Fact]

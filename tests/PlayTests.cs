@@ -25,7 +25,9 @@ public class PlayTests : SceneTest
 		attemptBalloonBurst burst = h.game.GetComponent<attemptBalloonBurst>();
 		Assert.Equal(2, burst.selectedBalloons.Count);
 		Assert.Contains("object Connecting Line", h.Screen());
+		Mesh drawn = Engine.objects.Single(o => o.name == "Connecting Line").GetComponent<MeshFilter>().mesh;
 		Engine.Move(b.x, b.y);
+		Assert.False(drawn);
 		Engine.Move(c.x, c.y);
 		Engine.Release();
 		Assert.Equal(15, h.data.score);
