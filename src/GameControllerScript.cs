@@ -1525,7 +1525,7 @@ public Rect levelNumber, setNumber, setForwardButton, setBackwardsButton, highSc
 	{
 		
 		// create an array counting the balloon types
-		int[] tally = new int [27];
+		int[] tally = new int [(int)BalloonType.MAXIMUM];
 		for (int i = 0; i < tally.Length; i ++)
 		{
 			tally[i] = 0;
@@ -1538,7 +1538,7 @@ public Rect levelNumber, setNumber, setForwardButton, setBackwardsButton, highSc
 			{
 				int type = (int)otherScript.balloonType;
 				tally[ type ] ++;
-				if (type != 8)
+				if (type != (int)BalloonType.PENALTY)
 				{
 					ballCount ++;
 				}
@@ -1547,14 +1547,14 @@ public Rect levelNumber, setNumber, setForwardButton, setBackwardsButton, highSc
 		
 		if (ballCount == 1)
 		{
-			balloonScript lastBall = ballScripts.Find(b => b.isDead == false && (int)b.balloonType != 8);
+			balloonScript lastBall = ballScripts.Find(b => b.isDead == false && b.balloonType != BalloonType.PENALTY);
 			failureBall = lastBall.gameObject;
 			lastBall.doLastBallEffect();
 			return true;
 		}
 		
 		//have we got any white balls?
-		if (tally[7] > 0)
+		if (tally[(int)BalloonType.JOKER] > 0)
 		{
 			return false;
 		}
@@ -1617,13 +1617,13 @@ public Rect levelNumber, setNumber, setForwardButton, setBackwardsButton, highSc
 		if (persistentData.getHighestAcheivedLevelInSet()>0)
 		{
 
-			if (GUI.Button(test ,string.Empty, buttonStyles[11] ))
+			if (GUI.Button(test ,string.Empty, buttonStyles[(int)BUTTON_STYLES.CONTINUE] ))
 			{
 				persistentData.level = persistentData.getHighestAcheivedLevelInSet();
 				startGame();
 			}
 			test.y +=buttonSpacing;
-			if (GUI.Button(test ,string.Empty, buttonStyles[13] ))
+			if (GUI.Button(test ,string.Empty, buttonStyles[(int)BUTTON_STYLES.RESTART] ))
 			{
 				persistentData.level = 0;
 				gameMode = GameMode.PUZZLE;
@@ -1633,7 +1633,7 @@ public Rect levelNumber, setNumber, setForwardButton, setBackwardsButton, highSc
 		}
 		else
 		{
-			if (GUI.Button(test ,string.Empty,  buttonStyles[5]))
+			if (GUI.Button(test ,string.Empty,  buttonStyles[(int)BUTTON_STYLES.PLAY]))
 			{
 				persistentData.level = 0;
 				gameMode = GameMode.PUZZLE;
@@ -1641,7 +1641,7 @@ public Rect levelNumber, setNumber, setForwardButton, setBackwardsButton, highSc
 			}
 			test.y +=buttonSpacing;
 			GUI.enabled = false;
-			if (GUI.Button(test ,string.Empty, buttonStyles[11]))
+			if (GUI.Button(test ,string.Empty, buttonStyles[(int)BUTTON_STYLES.CONTINUE]))
 			{
 				persistentData.level = persistentData.getHighestAcheivedLevelInSet();
 				startGame();
@@ -1653,26 +1653,26 @@ public Rect levelNumber, setNumber, setForwardButton, setBackwardsButton, highSc
 		
 		
 		test.y +=buttonSpacing;
-		if (GUI.Button(test ,string.Empty, buttonStyles[4]))
+		if (GUI.Button(test ,string.Empty, buttonStyles[(int)BUTTON_STYLES.OPTIONS]))
 		{
 			returnState = gameState;
 			gameState = GameState.OPTIONS;
 		}
 		
 		test.y +=buttonSpacing;
-		if (GUI.Button(test ,string.Empty, buttonStyles[1]))
+		if (GUI.Button(test ,string.Empty, buttonStyles[(int)BUTTON_STYLES.INSTRUCTIONS]))
 		{
 			Application.OpenURL ("http://www.synemex.com/?page_id=444");
 		}
 		
 		test.y +=buttonSpacing;
-		if (GUI.Button(test ,string.Empty,buttonStyles[12] ))
+		if (GUI.Button(test ,string.Empty,buttonStyles[(int)BUTTON_STYLES.WEBSITE] ))
 		{
 			Application.OpenURL ("https://play.google.com/store/apps/details?id=com.synemex."+appName);
 		}
 		
 		test.y +=buttonSpacing;
-		if (GUI.Button(test ,string.Empty, buttonStyles[7] ))
+		if (GUI.Button(test ,string.Empty, buttonStyles[(int)BUTTON_STYLES.QUIT] ))
 		{
 			if (persistentData.getMaxSetPurchased () > 0 )
 			{
@@ -2340,18 +2340,18 @@ public Rect levelNumber, setNumber, setForwardButton, setBackwardsButton, highSc
 	
 	void readKnobSettings()
 	{
-		knobSetting[0] = persistentData.soundLevel;
-		knobSetting[1] = persistentData.musicLevel;
-		knobSetting[2] = persistentData.hapticLevel;
-		knobSetting[3] = persistentData.qualityLevel;
+		knobSetting[(int)OPTION_KNOBS.SOUND] = persistentData.soundLevel;
+		knobSetting[(int)OPTION_KNOBS.MUSIC] = persistentData.musicLevel;
+		knobSetting[(int)OPTION_KNOBS.HAPTIC] = persistentData.hapticLevel;
+		knobSetting[(int)OPTION_KNOBS.RENDER] = persistentData.qualityLevel;
 	}
 	
 	void writeKnobSettings()
 	{
-		persistentData.soundLevel = knobSetting[0];
-		persistentData.musicLevel = knobSetting[1];
-		persistentData.hapticLevel = knobSetting[2];
-		persistentData.qualityLevel = knobSetting[3];
+		persistentData.soundLevel = knobSetting[(int)OPTION_KNOBS.SOUND];
+		persistentData.musicLevel = knobSetting[(int)OPTION_KNOBS.MUSIC];
+		persistentData.hapticLevel = knobSetting[(int)OPTION_KNOBS.HAPTIC];
+		persistentData.qualityLevel = knobSetting[(int)OPTION_KNOBS.RENDER];
 	}
 	
 	private void options()
@@ -2423,7 +2423,7 @@ public Rect levelNumber, setNumber, setForwardButton, setBackwardsButton, highSc
 		//do the back to menu button
 		
 		Rect backToMenuRect = scaleRectToScreenAndSlide(backToMenu);
-		if (GUI.Button(backToMenuRect,string.Empty, returnState != GameState.PAUSED?optionMenuButtonStyle:buttonStyles[5]))
+		if (GUI.Button(backToMenuRect,string.Empty, returnState != GameState.PAUSED?optionMenuButtonStyle:buttonStyles[(int)BUTTON_STYLES.PLAY]))
 		{
 			gameState = returnState;
 		}
@@ -2604,7 +2604,7 @@ public Rect levelNumber, setNumber, setForwardButton, setBackwardsButton, highSc
 			
 			GUI.DrawTexture( new Rect(0,0,Screen.width, Screen.height),myTexture);
 			Rect buttonRect = scaleRectToScreen(finalContinueButtonRect);
-			if (GUI.Button(buttonRect, string.Empty,buttonStyles[11]))
+			if (GUI.Button(buttonRect, string.Empty,buttonStyles[(int)BUTTON_STYLES.CONTINUE]))
 			{
 				paxSellupIndex = 1;
 				if (doingQuit)

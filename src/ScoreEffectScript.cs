@@ -132,12 +132,12 @@ public class ScoreEffectScript : MonoBehaviour {
 				int asciiValue = number[i];
 
 				// if it's the x character
-				if(asciiValue == 120) {
+				if(asciiValue == 'x') {
 					isMultiplier = true;
-					asciiValue = (asciiValue - 120) + 10;
+					asciiValue = (asciiValue - 'x') + 10;
 				}
 				else {
-					asciiValue = asciiValue - 48;
+					asciiValue = asciiValue - '0';
 				}
 				
 				NumberPos currentNumber = new NumberPos(numberPositionsStart[asciiValue], numberPositionsEnd[asciiValue]);

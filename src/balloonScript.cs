@@ -351,8 +351,8 @@ public class balloonScript : MonoBehaviour {
 		
 		
 		
-		if((int)balloonType >= 18){
-			balloonType = (BalloonType)((int)balloonType-18);
+		if(balloonType >= BalloonType.TRIANGLE_RED){
+			balloonType = (BalloonType)(balloonType-BalloonType.TRIANGLE_RED);
 			
 			if(renderer.material.HasProperty("_BumpMap")){
 				Debug.Log("found bump map in material");
@@ -364,9 +364,9 @@ public class balloonScript : MonoBehaviour {
 			typeChar = 'T';
 			
 		}
-		else if((int)balloonType >= 9){
+		else if(balloonType >= BalloonType.CUBE_RED){
 			//determines color
-			balloonType = (BalloonType)((int)balloonType-9);
+			balloonType = (BalloonType)(balloonType-BalloonType.CUBE_RED);
 			
 			renderer.material.mainTexture = cubeTexture[(int)balloonType];
 			renderer.material.SetTexture("_BumpMap",cubeNormalMap[(int)balloonType]);

@@ -53,7 +53,7 @@ public class multiplierGraphicScript : UnityEngine.MonoBehaviour
             int t = 0;
             for (int i = 0; i < numberOfCharacters - 1; i++)
             {
-                int number = renderString[i] - 48;
+                int number = renderString[i] - '0';
                 NumberPos numberPos = new NumberPos(scoreEffectScript.numberPositionsStart[number], scoreEffectScript.numberPositionsEnd[number]);
                 float currentLetterWidth = (numberPos.xEnd - numberPos.xStart);
                 float scaledLetterWidth = currentLetterWidth * ratio;
