@@ -30,7 +30,7 @@ public class ConnectingLineScript : MonoBehaviour {
 	
 	void addCircle (Vector3 start, ref Vector3[] verts1, ref Vector2[] UV, ref int[] tris, ref int triBase, ref int vertBase,
 	                int circleSegments, float radius) {
-		Vector3 addOn = default(Vector3);
+		Vector3 addOn = new Vector3();
 		int vCount = vertBase;
 		int tCount = triBase;
 		
@@ -40,7 +40,7 @@ public class ConnectingLineScript : MonoBehaviour {
 		
 		// Make circle verts
 		for (int i=0;i<circleSegments;i++) {
-			float step = (float)i/(float)circleSegments * Mathf.PI * 2;
+			float step = (float)i/circleSegments * Mathf.PI * 2;
 			addOn.x = -Mathf.Sin (step) * radius;
 			addOn.z = Mathf.Cos (step) * radius;
 			verts1[vCount] = start + addOn;
@@ -94,8 +94,7 @@ public class ConnectingLineScript : MonoBehaviour {
 		renderer.material.color = lineColor;
 		Color[] ca = meshEmitterObject.GetComponent<ParticleAnimator>().colorAnimation;
 		for (int i=0;i<ca.Length;i++) {
-			Color thisColor = ca[i];
-			thisColor = lineColor;
+			Color thisColor = lineColor;
 			thisColor.a = 1;
 			thisColor.r += 0.2f;
 			thisColor.g += 0.2f;

@@ -62,8 +62,7 @@ public class FinesseEffectScript : MonoBehaviour {
 		letterColor = startColor;
 		float ratio = letterHeight / textureOriginalHeight;
 		number = stringValue;
-		Vector3 offset;
-		offset = default(Vector3);
+		Vector3 offset = new Vector3();
 		
 		int numberLength = number.Length;
 		int vertexLength = numberLength * 4;

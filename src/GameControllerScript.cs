@@ -528,11 +528,10 @@ public Rect levelNumber, setNumber, setForwardButton, setBackwardsButton, highSc
 		string nameParamStr = "name="+persistentData.playerName;
 		string levelSetParamStr = "maxLevel="+levelSetString;
 		
-		string api=  highScoreAddress;
 		
-		string params1 = gameIdParamStr +"&"+scoreParamStr+"&"+nameParamStr+"&"+levelSetParamStr+"&"+md5string;
+		string parameters = gameIdParamStr +"&"+scoreParamStr+"&"+nameParamStr+"&"+levelSetParamStr+"&"+md5string;
 		
-		string totalString = api+"?"+params1;
+		string totalString = highScoreAddress+"?"+parameters;
 		new WWW(totalString);
 	}
 
@@ -547,8 +546,7 @@ public Rect levelNumber, setNumber, setForwardButton, setBackwardsButton, highSc
 			baloonTypeString += balloonObject.GetComponent<balloonScript>().typeChar;
 		}
 		 
-		int awardIndex =0;
-		awardIndex = persistentData.getHighestAwardIndex();
+		int awardIndex = persistentData.getHighestAwardIndex();
 		if (balloonSpawnerScript.getAcheivementTarget(awardIndex) == baloonTypeString)
 		{
 			achievementGot(awardIndex);
@@ -579,8 +577,7 @@ public Rect levelNumber, setNumber, setForwardButton, setBackwardsButton, highSc
 			outAwardIndex =0;
 			return string.Empty;	
 		}
-		int awardIndex =0;
-		awardIndex = persistentData.getHighestAwardIndex();
+		int awardIndex = persistentData.getHighestAwardIndex();
 		outAwardIndex = awardIndex;
 		int balloonCount = 0;
 		
@@ -660,7 +657,7 @@ public Rect levelNumber, setNumber, setForwardButton, setBackwardsButton, highSc
 		}
 	}
 	
-	//#2 - stuff for the radio knob control
+	//stuff for the radio knob control
 	private void setUpRadioKnobs()
 	{
 		
@@ -681,7 +678,7 @@ public Rect levelNumber, setNumber, setForwardButton, setBackwardsButton, highSc
 	
 	public void logLevelQuitEvent()
 	{
-		System.Collections.Generic.Dictionary<string, string> flurryParams = new System.Collections.Generic.Dictionary<string, string>();
+		Dictionary<string, string> flurryParams = new Dictionary<string, string>();
 		flurryParams.Add("Number", persistentData.level.ToString());
 		flurryParams.Add("Score", persistentData.score.ToString());
 		FlurryAndroid.logEvent("LevelQuit", flurryParams);
@@ -897,7 +894,7 @@ public Rect levelNumber, setNumber, setForwardButton, setBackwardsButton, highSc
 		{
 			musicObject.GetComponent< MusicControl>().setTrackVolume(1, 0);
 			musicObject.GetComponent< MusicControl>().setTrackTargetVolume(0, 1.0f, 0.02f);
-			System.Collections.Generic.Dictionary<string, string> flurryParams = new System.Collections.Generic.Dictionary<string, string>();
+			Dictionary<string, string> flurryParams = new Dictionary<string, string>();
 			flurryParams.Add("Number", persistentData.level.ToString());
 			flurryParams.Add("Score", persistentData.score.ToString());
 			FlurryAndroid.logEvent("LevelWon", flurryParams);
@@ -926,7 +923,7 @@ public Rect levelNumber, setNumber, setForwardButton, setBackwardsButton, highSc
 		musicObject.GetComponent< MusicControl>().setTrackVolume(1, 0);
 		musicObject.GetComponent< MusicControl>().setTrackTargetVolume(0, 1.0f, 0.02f);
 		
-		System.Collections.Generic.Dictionary<string, string> flurryParams = new System.Collections.Generic.Dictionary<string, string>();
+		Dictionary<string, string> flurryParams = new Dictionary<string, string>();
 		flurryParams.Add("Number", persistentData.level.ToString());
 		flurryParams.Add("Score", persistentData.score.ToString());
 		FlurryAndroid.logEvent("LevelLost", flurryParams);
@@ -1319,7 +1316,7 @@ public Rect levelNumber, setNumber, setForwardButton, setBackwardsButton, highSc
 		selectedLight.GetComponent<lightScript>().pulsed = false;
 		
 		gameOverTimer = 4;
-		System.Collections.Generic.Dictionary<string, string> flurryParams =new System.Collections.Generic.Dictionary<string, string>();
+		Dictionary<string, string> flurryParams =new Dictionary<string, string>();
 		flurryParams.Add("Level", persistentData.level.ToString());
 		flurryParams.Add("Mode",this.gameMode.ToString());
 		FlurryAndroid.logEvent("LevelStarted", flurryParams);
@@ -1994,7 +1991,7 @@ public Rect levelNumber, setNumber, setForwardButton, setBackwardsButton, highSc
 	
 	public float getLevelSetProgress(int levelSet)
 	{
-		float progress = (float) persistentData.getHighestAcheivedLevelInSet(levelSet)/(float)getNumberLevelsInSet(levelSet);	
+		float progress = (float) persistentData.getHighestAcheivedLevelInSet(levelSet)/getNumberLevelsInSet(levelSet);	
 		return progress;
 	}
 	
@@ -2149,8 +2146,7 @@ public Rect levelNumber, setNumber, setForwardButton, setBackwardsButton, highSc
 		float oldTime = Time.realtimeSinceStartup - thisOldTime;
 		thisOldTime = Time.realtimeSinceStartup;
 		
-		float rate = 0.9f;
-		rate = 10.9f;
+		float rate = 10.9f;
 		
 		if (gameState == GameState.MAIN_GAME)
 		{

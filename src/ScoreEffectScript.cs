@@ -5,8 +5,8 @@ public class ScoreEffectScript : MonoBehaviour {
 	public float[] numberPositionsStart;
 	public float[] numberPositionsEnd;
 	
-	public float textureOriginalWidth = (float)2048;
-	public float textureOriginalHeight = (float)256;
+	public float textureOriginalWidth = 2048;
+	public float textureOriginalHeight = 256;
 	public float letterHeight = 0.5f;
 
 	public float alphaFadeDelta = 1f;

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class multiplierGraphicScript : UnityEngine.MonoBehaviour
+public class multiplierGraphicScript : MonoBehaviour
 {
     public GameObject scoreEffectObject;
     private ScoreEffectScript scoreEffectScript;

@@ -13,8 +13,7 @@ public class triangleBallSubRectCollisionScript : MonoBehaviour {
     {
         if (other.tag == "ProximityTrigger")
         {
-            var go = other.transform.parent;
-            GameObject otherObject = go.gameObject;
+            GameObject otherObject = other.transform.parent.gameObject;
             if (otherObject != myParent)
             {
                 transform.parent.gameObject.SendMessage("OnTriggerEnter", otherObject);
@@ -29,8 +28,7 @@ public class triangleBallSubRectCollisionScript : MonoBehaviour {
     {
         if (other.tag == "ProximityTrigger")
         {
-            var go = other.transform.parent;
-            GameObject otherObject = go.gameObject;
+            GameObject otherObject = other.transform.parent.gameObject;
             if (otherObject != myParent)
             {
                 transform.parent.gameObject.SendMessage("OnTriggerExit", otherObject);
