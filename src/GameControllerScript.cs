@@ -1603,10 +1603,10 @@ public Rect levelNumber, setNumber, setForwardButton, setBackwardsButton, highSc
 		
 		float buttonSpacing = menuButtonSpacing*Screen.height ;
 		
-		Rect test = new Rect (menuBackgroundsize.x *Screen.width, (menuBackgroundsize.y +slideMenuPos)*Screen.height, menuBackgroundsize.width * Screen.width, menuBackgroundsize.height * Screen.height);
-		GUI.DrawTexture(test, menuBackGround);
+		Rect buttonRect = new Rect (menuBackgroundsize.x *Screen.width, (menuBackgroundsize.y +slideMenuPos)*Screen.height, menuBackgroundsize.width * Screen.width, menuBackgroundsize.height * Screen.height);
+		GUI.DrawTexture(buttonRect, menuBackGround);
 		
-		test = new Rect (mode1Button.x *Screen.width, (mode1Button.y + slideMenuPos)*Screen.height, mode1Button.width * Screen.width, mode1Button.height * Screen.height);
+		buttonRect = new Rect (mode1Button.x *Screen.width, (mode1Button.y + slideMenuPos)*Screen.height, mode1Button.width * Screen.width, mode1Button.height * Screen.height);
 		
 		// should we display the continue and restart buttons?
 		bool oldEnabledState = GUI.enabled;
@@ -1614,13 +1614,13 @@ public Rect levelNumber, setNumber, setForwardButton, setBackwardsButton, highSc
 		if (persistentData.getHighestAcheivedLevelInSet()>0)
 		{
 
-			if (GUI.Button(test ,string.Empty, buttonStyles[(int)BUTTON_STYLES.CONTINUE] ))
+			if (GUI.Button(buttonRect ,string.Empty, buttonStyles[(int)BUTTON_STYLES.CONTINUE] ))
 			{
 				persistentData.level = persistentData.getHighestAcheivedLevelInSet();
 				startGame();
 			}
-			test.y +=buttonSpacing;
-			if (GUI.Button(test ,string.Empty, buttonStyles[(int)BUTTON_STYLES.RESTART] ))
+			buttonRect.y +=buttonSpacing;
+			if (GUI.Button(buttonRect ,string.Empty, buttonStyles[(int)BUTTON_STYLES.RESTART] ))
 			{
 				persistentData.level = 0;
 				gameMode = GameMode.PUZZLE;
@@ -1630,15 +1630,15 @@ public Rect levelNumber, setNumber, setForwardButton, setBackwardsButton, highSc
 		}
 		else
 		{
-			if (GUI.Button(test ,string.Empty,  buttonStyles[(int)BUTTON_STYLES.PLAY]))
+			if (GUI.Button(buttonRect ,string.Empty,  buttonStyles[(int)BUTTON_STYLES.PLAY]))
 			{
 				persistentData.level = 0;
 				gameMode = GameMode.PUZZLE;
 				startGame();
 			}
-			test.y +=buttonSpacing;
+			buttonRect.y +=buttonSpacing;
 			GUI.enabled = false;
-			if (GUI.Button(test ,string.Empty, buttonStyles[(int)BUTTON_STYLES.CONTINUE]))
+			if (GUI.Button(buttonRect ,string.Empty, buttonStyles[(int)BUTTON_STYLES.CONTINUE]))
 			{
 				persistentData.level = persistentData.getHighestAcheivedLevelInSet();
 				startGame();
@@ -1649,27 +1649,27 @@ public Rect levelNumber, setNumber, setForwardButton, setBackwardsButton, highSc
 		GUI.enabled = oldEnabledState;
 		
 		
-		test.y +=buttonSpacing;
-		if (GUI.Button(test ,string.Empty, buttonStyles[(int)BUTTON_STYLES.OPTIONS]))
+		buttonRect.y +=buttonSpacing;
+		if (GUI.Button(buttonRect ,string.Empty, buttonStyles[(int)BUTTON_STYLES.OPTIONS]))
 		{
 			returnState = gameState;
 			gameState = GameState.OPTIONS;
 		}
 		
-		test.y +=buttonSpacing;
-		if (GUI.Button(test ,string.Empty, buttonStyles[(int)BUTTON_STYLES.INSTRUCTIONS]))
+		buttonRect.y +=buttonSpacing;
+		if (GUI.Button(buttonRect ,string.Empty, buttonStyles[(int)BUTTON_STYLES.INSTRUCTIONS]))
 		{
 			Application.OpenURL ("http://www.synemex.com/?page_id=444");
 		}
 		
-		test.y +=buttonSpacing;
-		if (GUI.Button(test ,string.Empty,buttonStyles[(int)BUTTON_STYLES.WEBSITE] ))
+		buttonRect.y +=buttonSpacing;
+		if (GUI.Button(buttonRect ,string.Empty,buttonStyles[(int)BUTTON_STYLES.WEBSITE] ))
 		{
 			Application.OpenURL ("https://play.google.com/store/apps/details?id=com.synemex."+appName);
 		}
 		
-		test.y +=buttonSpacing;
-		if (GUI.Button(test ,string.Empty, buttonStyles[(int)BUTTON_STYLES.QUIT] ))
+		buttonRect.y +=buttonSpacing;
+		if (GUI.Button(buttonRect ,string.Empty, buttonStyles[(int)BUTTON_STYLES.QUIT] ))
 		{
 			if (persistentData.getMaxSetPurchased () > 0 )
 			{
@@ -2143,7 +2143,7 @@ public Rect levelNumber, setNumber, setForwardButton, setBackwardsButton, highSc
 		
 	private void controlSlideMenu()
 	{
-		float oldTime = Time.realtimeSinceStartup - thisOldTime;
+		float elapsedTime = Time.realtimeSinceStartup - thisOldTime;
 		thisOldTime = Time.realtimeSinceStartup;
 		
 		float rate = 10.9f;
@@ -2153,7 +2153,7 @@ public Rect levelNumber, setNumber, setForwardButton, setBackwardsButton, highSc
 			menuButtonsEnabled = false;
 			if (slideMenuPos > pauseSlideMenuUpTarget)
 			{
-				slideMenuPos -= ((oldTime)*0.20f)*rate;
+				slideMenuPos -= ((elapsedTime)*0.20f)*rate;
 				if (slideMenuPos <= pauseSlideMenuUpTarget)
 				{
 					slideMenuPos = pauseSlideMenuUpTarget;
@@ -2167,7 +2167,7 @@ public Rect levelNumber, setNumber, setForwardButton, setBackwardsButton, highSc
 		}
 		else if (slideMenuPos < pauseSlideMenuTarget)
 		{
-			slideMenuPos += ((oldTime)*0.20f)*rate;
+			slideMenuPos += ((elapsedTime)*0.20f)*rate;
 			if (slideMenuPos >= pauseSlideMenuTarget)
 			{
 				slideMenuPos = pauseSlideMenuTarget;
@@ -2291,14 +2291,14 @@ public Rect levelNumber, setNumber, setForwardButton, setBackwardsButton, highSc
 	{
 		levelStartScore = persistentData.score;
 		
-		Rect test = new Rect (menuBackgroundsize.x *Screen.width, (menuBackgroundsize.y + slideMenuPos)*Screen.height, menuBackgroundsize.width * Screen.width, menuBackgroundsize.height * Screen.height);
-		GUI.DrawTexture(test, menuBackGround);
+		Rect buttonRect = new Rect (menuBackgroundsize.x *Screen.width, (menuBackgroundsize.y + slideMenuPos)*Screen.height, menuBackgroundsize.width * Screen.width, menuBackgroundsize.height * Screen.height);
+		GUI.DrawTexture(buttonRect, menuBackGround);
 		
-		test = new Rect (menuTitle.x *Screen.width, (menuTitle.y + slideMenuPos)*Screen.height, menuTitle.width * Screen.width, menuTitle.height * Screen.height);		
-		GUI.Box(test,"LEVEL SET COMPLETE!",menuTitleStyle);
+		buttonRect = new Rect (menuTitle.x *Screen.width, (menuTitle.y + slideMenuPos)*Screen.height, menuTitle.width * Screen.width, menuTitle.height * Screen.height);		
+		GUI.Box(buttonRect,"LEVEL SET COMPLETE!",menuTitleStyle);
 		
-		test = new Rect (mode1Button.x *Screen.width, (mode1Button.y + slideMenuPos)*Screen.height, mode1Button.width * Screen.width, mode1Button.height * Screen.height);
-		if (GUI.Button(test,"SAVE/QUIT",menuButtonStyle))
+		buttonRect = new Rect (mode1Button.x *Screen.width, (mode1Button.y + slideMenuPos)*Screen.height, mode1Button.width * Screen.width, mode1Button.height * Screen.height);
+		if (GUI.Button(buttonRect,"SAVE/QUIT",menuButtonStyle))
 		{
 			persistentData.level = getLevelRestartValue();
 			persistentData.score = 0;
@@ -2307,8 +2307,8 @@ public Rect levelNumber, setNumber, setForwardButton, setBackwardsButton, highSc
 			gotoSendScoreOption();
 		}
 		
-		test = new Rect (backToMenu.x *Screen.width, (backToMenu.y+  slideMenuPos)*Screen.height, backToMenu.width * Screen.width, backToMenu.height * Screen.height);
-		if (GUI.Button(test,"CREDITS",menuButtonStyle))
+		buttonRect = new Rect (backToMenu.x *Screen.width, (backToMenu.y+  slideMenuPos)*Screen.height, backToMenu.width * Screen.width, backToMenu.height * Screen.height);
+		if (GUI.Button(buttonRect,"CREDITS",menuButtonStyle))
 		{
 			returnState = gameState;
 			gameState = GameState.CREDITS;
@@ -2321,14 +2321,14 @@ public Rect levelNumber, setNumber, setForwardButton, setBackwardsButton, highSc
 	void gameInstructions(int pageNumber)
 	{
 		
-		Rect test = new Rect (menuBackgroundsize.x *Screen.width, (menuBackgroundsize.y + slideMenuPos)*Screen.height, menuBackgroundsize.width * Screen.width, menuBackgroundsize.height * Screen.height);
-		GUI.DrawTexture(test, menuBackGround);
+		Rect buttonRect = new Rect (menuBackgroundsize.x *Screen.width, (menuBackgroundsize.y + slideMenuPos)*Screen.height, menuBackgroundsize.width * Screen.width, menuBackgroundsize.height * Screen.height);
+		GUI.DrawTexture(buttonRect, menuBackGround);
 		
-		test = new Rect (menuTitle.x *Screen.width, (menuTitle.y + slideMenuPos)*Screen.height, menuTitle.width * Screen.width, menuTitle.height * Screen.height);		
-		GUI.Box(test, "INSTRUCTIONS "+(pageNumber+1).ToString(),menuTitleStyle);
+		buttonRect = new Rect (menuTitle.x *Screen.width, (menuTitle.y + slideMenuPos)*Screen.height, menuTitle.width * Screen.width, menuTitle.height * Screen.height);		
+		GUI.Box(buttonRect, "INSTRUCTIONS "+(pageNumber+1).ToString(),menuTitleStyle);
 		
-		test = new Rect (backToMenu.x *Screen.width, (backToMenu.y + slideMenuPos)*Screen.height, backToMenu.width * Screen.width, backToMenu.height * Screen.height);
-		if (GUI.Button(test,"MENU",menuButtonStyle))
+		buttonRect = new Rect (backToMenu.x *Screen.width, (backToMenu.y + slideMenuPos)*Screen.height, backToMenu.width * Screen.width, backToMenu.height * Screen.height);
+		if (GUI.Button(buttonRect,"MENU",menuButtonStyle))
 		{
 			gameState = returnState;
 		}
@@ -2358,8 +2358,8 @@ public Rect levelNumber, setNumber, setForwardButton, setBackwardsButton, highSc
 		Matrix4x4 restoreMatrix = GUI.matrix;
 		
 		//do the menu background first
-		Rect test = new Rect (menuBackgroundsize.x *Screen.width, (menuBackgroundsize.y + slideMenuPos)*Screen.height, menuBackgroundsize.width * Screen.width, menuBackgroundsize.height * Screen.height);
-		GUI.DrawTexture(test, optionsBackGround);
+		Rect backgroundRect = new Rect (menuBackgroundsize.x *Screen.width, (menuBackgroundsize.y + slideMenuPos)*Screen.height, menuBackgroundsize.width * Screen.width, menuBackgroundsize.height * Screen.height);
+		GUI.DrawTexture(backgroundRect, optionsBackGround);
 		
 		
 		for (int i =0; i < 4; i ++)

@@ -185,7 +185,7 @@ public class HUDScript : MonoBehaviour {
 	/// </summary>
 	private void upDateAwardTargetBar() {
 		// Caps the slide-in speed, in units per second.
-		float targetPos = 7;
+		float maxSpeed = 7;
 		float speedFactor = 5;
 		
 		newTargetLine = gameControllerScript.getBestAwardLine(out currentAwardIndex);
@@ -211,8 +211,8 @@ public class HUDScript : MonoBehaviour {
 			// capped to 7, and one unit away it drops to 5, so the row eases into place.
 			Vector3 dir= -awardAnimationYOffset.normalized;
 			float speed = awardAnimationYOffset.magnitude * speedFactor;
-			if (speed >targetPos) {
-				speed = targetPos;
+			if (speed >maxSpeed) {
+				speed = maxSpeed;
 			}
 			
 			Vector3 vel = dir * speed * Time.deltaTime;
@@ -234,7 +234,6 @@ public class HUDScript : MonoBehaviour {
 			if (outVelocity >14) {
 				outVelocity = 14;	
 			}
-			targetPos = -7f;	
 			awardAnimationYOffset.x -= outVelocity * Time.deltaTime;
 
 			

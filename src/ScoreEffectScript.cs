@@ -213,9 +213,9 @@ public class ScoreEffectScript : MonoBehaviour {
 			speed = maxSpeed;
 		}
 
-		Vector3 difference = new Vector3(0,0,1);
+		Vector3 direction = new Vector3(0,0,1);
 		
-		transform.position += difference*speed*Time.deltaTime;
+		transform.position += direction*speed*Time.deltaTime;
 		
 		alphaStart -= alphaFadeDelta*Time.deltaTime;
 		if(alphaStart < 0) {

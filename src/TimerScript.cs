@@ -49,9 +49,9 @@ public class TimerScript : MonoBehaviour {
 		float rotationDiff = needleDown - needleUp;
 		float percentAmount = (1-timerValue/maximumValue);
 
-		float ratotionAmount = needleUp + percentAmount*rotationDiff;
+		float rotationAmount = needleUp + percentAmount*rotationDiff;
 		
-		currentRotation.y = ratotionAmount;
+		currentRotation.y = rotationAmount;
 		needle.transform.localEulerAngles = currentRotation;
 		} 
 		else {
